@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Floating : MonoBehaviour
+{
+    private Rigidbody rb;
+    public float force = 2;
+
+    private void OnCollisionStay(Collision collision)
+    {
+        rb = collision.rigidbody;
+        if (rb)
+        {
+            // ForceMode.Acceleration makes the push independent of the body's mass.
+            rb.AddForceAtPosition(collision.transform.up * force, collision.transform.up, ForceMode.Acceleration);
+        }
+    }
+
+}
