@@ -621,6 +621,18 @@ public class GameManager : MonoBehaviour
         goldboxsign.SetActive(false);goldcoins.SetActive(false);
     }
     #endregion
+    /// <summary>
+    /// Invoked 2 s after Start: starts the gold box sign while a reward is on offer.
+    /// </summary>
+    public void AdsRelatedThings()
+    {
+        if (ad && !call)
+        {
+            call = true;
+            animate = true;
+            AnimateADsign();
+        }
+    }
     public void AnimateADsign()
     {
         goldcoins.SetActive(true);

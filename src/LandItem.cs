@@ -24,4 +24,29 @@ public class LandItem : MonoBehaviour
     private GameObject camera;
     public GameObject skipTime;
     public GameObject Skiptext;
+
+    /// <summary>
+    /// Takes this plot's entry from the land file, then its saved flag where one exists.
+    /// </summary>
+    void Start()
+    {
+        landItem = FindObjectOfType<LandXMLParsing>().readLandItem(id);
+        prefabId = landItem.prefabId;
+        flag = landItem.flag;
+        yRot = landItem.yRot;
+        if (ES2.Exists("storeitems.txt?tag=MachinesGrid" + id + "bought"))
+        {
+            flag = file.LoadBool("MachinesGrid" + id + "bought");
+        }
+    }
+
+    /// <summary>
+    /// Places the edited machine on this plot and marks the plot taken; the mirror of Item.on_Yes.
+    /// </summary>
+    public void updateLandChange(GameObject item)
+    {
+        item.transform.position = new Vector3(transform.position.x, item.transform.position.y, transform.position.z);
+        flag = true;
+        file.SaveBool("MachinesGrid" + id + "bought", true);
+    }
 }
