@@ -232,7 +232,7 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
                 this.SlotOrders[i] = this.orders[this.order];
             }
             this.checkOrders();
-            for (int l = 0; l < this.timertext.Length; l++)
+            for (int l = 0; l < num && l < this.timertext.Length; l++)
             {
                 this.timertext[l].start = this.file.LoadBool("btn" + l);
                 if (this.timertext[l].start)

@@ -165,34 +165,32 @@ public class Shop : MonoBehaviour
             for (int x = 0; x < machines.Length; x++)
             {
                 file.Save("Machines" + x + "Price", 0);
-                // This loop and the ones after it read fruits[x] rather than their own array, so
-                // each of those categories needs no more entries than fruits.
-                machines[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = fruits[x].leveltounlock.ToString();
+                machines[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = machines[x].leveltounlock.ToString();
             }
 
             for (int x = 0; x < crops.Length; x++)
             {
                 file.Save("Crops" + x + "Price",0);
-                crops[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = fruits[x].leveltounlock.ToString();
+                crops[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = crops[x].leveltounlock.ToString();
             }
 
             for (int x = 0; x < vegetables.Length; x++)
             {
                 file.Save("Vegetables" + x + "Price", 0);
-                vegetables[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = fruits[x].leveltounlock.ToString();
+                vegetables[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = vegetables[x].leveltounlock.ToString();
             }
 
             for (int x = 0; x < Decoration.Length; x++)
             {
                 file.SaveBool("Decoration" + x + "bought",false);
-                Decoration[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = fruits[x].leveltounlock.ToString();
+                Decoration[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = Decoration[x].leveltounlock.ToString();
                 Decoration[x].bought = false; 
             }
 
             for (int x = 0; x < animal.Length; x++)
             {
                 file.Save("Animals" + x + "Price",0);
-                animal[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = fruits[x].leveltounlock.ToString();
+                animal[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = animal[x].leveltounlock.ToString();
             }
 
             for (int x = 0; x < Notification.Length; x++)
@@ -268,7 +266,7 @@ public class Shop : MonoBehaviour
 
                 if(Decoration[x].bought == false)
                 {
-                    Decoration[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = fruits[x].leveltounlock.ToString();
+                    Decoration[x].price.btn.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = Decoration[x].leveltounlock.ToString();
                 }
                 else
                 {

@@ -1,0 +1,31 @@
+using System.IO;
+using StandIn;
+using UnityEngine;
+
+/// <summary>Starts the game through the example's host on a save folder, as the program does.</summary>
+public static class Game
+{
+    public static StringWriter Output;
+
+    public static string NewFolder(bool pastTutorial)
+    {
+        var folder = Path.Combine(Path.GetTempPath(), "farm-test-" + Path.GetRandomFileName());
+        Directory.CreateDirectory(folder);
+        if (pastTutorial) File.WriteAllText(Path.Combine(folder, "PlayerPrefs.txt"), "tutorial = 11\n");
+        return folder;
+    }
+
+    /// <summary>Starts the program on the folder and waits until the farm scene runs.</summary>
+    public static Host Start(string folder)
+    {
+        GameManager.ad = true; GameManager.animate = GameManager.call = false; GameManager.isloaded = false;
+        Output = new StringWriter();
+        var host = new Host(folder, Output);
+        host.Run("wait 9");
+        return host;
+    }
+
+    public static GameObject Find(string path) { return Engine.Find(path, false); }
+    public static T Get<T>(string path) where T : Component { return Find(path).GetComponent<T>(); }
+    public static string Text(string path) { return Get<UnityEngine.UI.Text>(path).text; }
+}
