@@ -26,7 +26,11 @@ public class Host
         Engine.RegisterScene(FarmScene.Farm, FarmScene.BuildFarm);
         Engine.LoadScene(FarmScene.Loading);
         lastScreen = ScreenTexts(null);
+        Text.Changed += t => { if (!Engine.Loading && Visible(t.gameObject)) shown[Engine.PathOf(t.gameObject)] = t.text; };
     }
+
+    // Texts set while on screen during the current command (messages that come and go).
+    readonly Dictionary<string, string> shown = new Dictionary<string, string>();
 
     public static void Main(string[] args)
     {
@@ -42,12 +46,16 @@ public class Host
         if (words.Length == 0 || words[0].StartsWith("#")) return true;
         output.WriteLine("> " + line.Trim());
         bool ok = true;
+        shown.Clear();
         try { ok = Execute(words); }
         catch (Exception e) { output.WriteLine("(" + e.Message + ")"); ok = false; }
         var now = ScreenTexts(null);
         if (words[0] != "show")
             foreach (var p in now)
                 if (!lastScreen.TryGetValue(p.Key, out var old) || old != p.Value) output.WriteLine(p.Key + ": " + p.Value);
+        if (words[0] != "show")
+            foreach (var p in shown)
+                if (!now.ContainsKey(p.Key) && p.Value.Length > 0) output.WriteLine(p.Key + ": " + p.Value + " (gone)");
         lastScreen = now;
         return ok;
     }

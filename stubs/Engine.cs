@@ -23,6 +23,7 @@ namespace StandIn
         internal static readonly List<Timer> timers = new List<Timer>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static bool loading;
+        public static bool Loading { get { return loading; } }
         internal static int frame;
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static string ActiveScene { get; private set; }

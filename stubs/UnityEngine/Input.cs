@@ -246,9 +246,13 @@ namespace StandIn
         }
 
         /// <summary>Drives or walks an object to a position; trigger enters follow on the way.</summary>
-        public static void Move(GameObject go, Vector3 target)
+        public static void Move(GameObject go, Vector3 target, float step = 0.5f)
         {
-            Frames(() => Physics.Sweep(go, target));
+            var start = go.transform.position;
+            int n = Math.Max(1, (int)Math.Ceiling(Vector3.Distance(start, target) / step));
+            var frames = new List<Action>();
+            for (int i = 1; i <= n; i++) { var p = Vector3.Lerp(start, target, (float)i / n); frames.Add(() => Physics.Sweep(go, p, step)); }
+            Frames(frames.ToArray());
         }
 
         /// <summary>The source's particles hit the target for a second.</summary>

@@ -116,7 +116,10 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        public virtual string text { get; set; } = "";
+        /// <summary>Raised on every change of a text, for a host that prints what appears on screen.</summary>
+        public static event Action<Text> Changed;
+        string value = "";
+        public virtual string text { get { return value; } set { if (this.value != value) { this.value = value; Changed?.Invoke(this); } } }
     }
 
     public class Outline : MonoBehaviour
