@@ -197,7 +197,7 @@ public static class FarmScene
         var expand = Btn("Expand", storeCanvas, 600, 400, store, "store_expansion");
         store.expandbtn = expand.gameObject;
         store.Amount = Label("Amount", Panel("Price", expand.gameObject)).gameObject;
-        store.Capacity = Label("Capacity", storeCanvas, "", 300, 400).gameObject;
+        store.Capacity = Label("Expansion", storeCanvas, "", 300, 400).gameObject;
         store.Coins = coins;
         store.discardbtns = Panel("Discards", storeCanvas);
         var contents = Panel("Items", storeCanvas);
@@ -237,6 +237,12 @@ public static class FarmScene
         snap.Content = (RectTransform)recipeContent.transform; snap.center = (RectTransform)recipeCenter.transform; snap.bttn = recipeButtons.ToArray();
         recipeList.GetComponent<ScrollRect>().content = snap.Content;
         gm.scroll = snap;
+        var trigger = recipeList.Add<EventTrigger>();
+        var begin = new EventTrigger.Entry { eventID = EventTriggerType.BeginDrag };
+        begin.callback.AddPersistentListener(snap, "StartDrag");
+        var end = new EventTrigger.Entry { eventID = EventTriggerType.EndDrag };
+        end.callback.AddPersistentListener(snap, "EndDrag");
+        trigger.triggers.Add(begin); trigger.triggers.Add(end);
         var drag = ingredients.Add<Draggable>();
         drag.speed = 10; drag.raduis = 150; drag.center = machineCenter.transform;
 
@@ -425,6 +431,7 @@ public static class FarmScene
         icon.Wire(inventory, "onSelect");
         all.imgPrefab = icon.gameObject;
         all.lstRoads = Panel("Roads", buildMenu, -300, -440); all.lstBuildings = Panel("Buildings", buildMenu, 0, -440); all.lstServices = Panel("Services", buildMenu, 300, -440);
+        foreach (var list in new[] { all.lstRoads, all.lstBuildings, all.lstServices }) list.Add<HorizontalLayoutGroup>();
         all.famBuildings.Add(BuildItem(prefabs, "Well", 10, 0));
         all.famServices.Add(BuildItem(prefabs, "Bakery", 11, 250));
         buildBtn.Wire(buildMenu.GetComponent<Canvas>(), "set_enabled", true);
@@ -458,7 +465,7 @@ public static class FarmScene
         var optExpand = Btn("Expand", optCanvas, 600, 400, opt, "store_expansion");
         opt.expandbtn = optExpand.gameObject;
         opt.Amount = Label("Amount", Panel("Price", optExpand.gameObject)).gameObject;
-        opt.Capacity = Label("Capacity", optCanvas, "", 300, 400).gameObject;
+        opt.Capacity = Label("Expansion", optCanvas, "", 300, 400).gameObject;
         opt.Coins = Panel("Coins", optCanvas, 600, 480);
         Label("Amount", opt.Coins);
         opt.discardbtns = Panel("Discards", optCanvas, 0, -200);
@@ -716,7 +723,7 @@ public static class FarmScene
         Img("Fill", Img("FillBack", canvas, 0, 0.5f).gameObject).fillAmount = 0;
         var machine = body.Add<Machine>();
         var item = body.Add<Item>();
-        Btn("Move", canvas, 0, -0.5f, item, "go_editing");
+        Btn("Move", Canvas("MoveCanvas", true, mill), 0, 6, item, "go_editing");
         machine.id = 1; machine.o_id = 1; machine.name = Spr("MillTitle"); machine.particle = Particles("Smoke", body);
         machine.skipTime = GameObject.Find("Interaction/Time/Skip"); machine.Skiptext = GameObject.Find("Interaction/Time/Skip/Price");
         machine.Recipes = new[]

@@ -98,6 +98,8 @@ public class Host
     /// <summary>Open canvases, then every text, slider and filling bar shown under them.</summary>
     void Show(GameObject under)
     {
+        if (under != null && !(under.transform is RectTransform))
+            output.WriteLine(Engine.PathOf(under) + ": " + (under.activeInHierarchy ? "at " + under.transform.position : "hidden"));
         foreach (var c in UnityEngine.Object.FindObjectsOfType<Canvas>())
             if (c.enabled && Visible(c.gameObject) && c.transform.parent == null && (under == null || c.transform.IsChildOf(under.transform)))
                 output.WriteLine("[" + c.name + "]");

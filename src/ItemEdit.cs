@@ -51,12 +51,13 @@ public class ItemEdit : MonoBehaviour
             {
                 inMove = true;
                 gameManager.editingLandItem = hit.transform.gameObject;
-                
+                transform.DOMove(new Vector3(hit.transform.position.x, transform.position.y, hit.transform.position.z), transitionDelay).OnComplete(moveDone);
             }
         }
     }
     /// <summary>
-    /// Sets the flag again on the machine's original plot and marks the move as in progress.
+    /// Puts the machine back on its original plot, sets that plot's flag again and marks the move as
+    /// in progress.
     /// </summary>
     public void reset()
     {
@@ -67,6 +68,7 @@ public class ItemEdit : MonoBehaviour
             if(l.GetComponent<LandItem>().id==id)
             {
                 l.GetComponent<LandItem>().flag = true;
+                transform.position = new Vector3(l.transform.position.x, transform.position.y, l.transform.position.z);
                 inMove = true;
                 break;
             }

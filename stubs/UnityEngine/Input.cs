@@ -47,7 +47,8 @@ namespace UnityEngine
 
 namespace UnityEngine.EventSystems
 {
-    public class PointerEventData
+    public class BaseEventData { }
+    public class PointerEventData : BaseEventData
     {
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
@@ -67,6 +68,18 @@ namespace UnityEngine.EventSystems
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 
     public class PhysicsRaycaster : MonoBehaviour { }
+
+    public enum EventTriggerType { BeginDrag, EndDrag }
+    /// <summary>Scene-wired callbacks for an object's drag events.</summary>
+    public class EventTrigger : MonoBehaviour, IBeginDragHandler, IEndDragHandler
+    {
+        public class TriggerEvent : UnityEngine.Events.UnityEvent<BaseEventData> { }
+        public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+        public List<Entry> triggers = new List<Entry>();
+        void Run(EventTriggerType id, PointerEventData data) { foreach (var e in triggers.ToArray()) if (e.eventID == id) e.callback.Invoke(data); }
+        public void OnBeginDrag(PointerEventData eventData) { Run(EventTriggerType.BeginDrag, eventData); }
+        public void OnEndDrag(PointerEventData eventData) { Run(EventTriggerType.EndDrag, eventData); }
+    }
 
     public static class ExecuteEvents
     {
@@ -102,7 +115,7 @@ namespace StandIn
         static bool IsUI(GameObject go) { return go.transform is RectTransform; }
         static Vector3 ScreenPoint(GameObject go)
         {
-            if (IsUI(go)) return go.transform.position;
+            if (IsUI(go) && go.transform.root is RectTransform) return go.transform.position;
             var col = go.GetComponent<Collider>();
             var p = go.transform.position;
             if (col != null) { col.WorldBounds(out var a, out var b); p = (a + b) / 2; }

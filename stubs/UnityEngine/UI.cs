@@ -161,10 +161,29 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : MonoBehaviour
+    /// <summary>A vertical scroll view: dragging moves the content with the pointer.</summary>
+    public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content { get; set; }
         public Vector2 velocity { get; set; }
+        public void OnBeginDrag(PointerEventData eventData) { }
+        public void OnDrag(PointerEventData eventData)
+        {
+            content.anchoredPosition = content.anchoredPosition + new Vector2(0, eventData.delta.y);
+            velocity = new Vector2(0, eventData.delta.y / Time.deltaTime);
+        }
+        public void OnEndDrag(PointerEventData eventData) { velocity = Vector2.zero; }
+    }
+
+    /// <summary>Lays its children out in a row, spacing apart, as the engine's layout group does.</summary>
+    public class HorizontalLayoutGroup : MonoBehaviour
+    {
+        public float spacing = 150;
+        void Update()
+        {
+            for (int i = 0; i < transform.childCount; i++)
+                if (transform.GetChild(i) is RectTransform r) r.anchoredPosition = new Vector2(i * spacing, 0);
+        }
     }
 
     static class UIRules
