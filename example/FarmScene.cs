@@ -190,7 +190,7 @@ public static class FarmScene
             store.ingredientsQuantity.Add(Label("Count", slot));
         }
         var capacity = Panel("Capacity", storeCanvas, 0, 400);
-        var capacitySlider = capacity.Add<Slider>();
+        capacity.Add<Slider>().maxValue = 100;
         Panel("Background", capacity); Panel("Fill", capacity); Panel("Handle", capacity);
         Label("Text", capacity, "0/0");
         store.Capacitybar = capacity;
@@ -459,7 +459,7 @@ public static class FarmScene
         opt.Recipebtns = recipeContent; opt.RecipeIngredients = ingredients; opt.Glow = glow; opt.Detail = detail;
         opt.ingredientsSprites.AddRange(store.ingredientsSprites); opt.ingredientsQuantity.AddRange(store.ingredientsQuantity);
         var optBar = Panel("Capacity", optCanvas, 0, 400);
-        optBar.Add<Slider>();
+        optBar.Add<Slider>().maxValue = 100;
         Panel("Background", optBar); Panel("Fill", optBar); Panel("Handle", optBar); Label("Text", optBar);
         opt.Capacitybar = optBar;
         var optExpand = Btn("Expand", optCanvas, 600, 400, opt, "store_expansion");

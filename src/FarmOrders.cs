@@ -258,11 +258,9 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
                     }
                     else
                     {
-                        // Remaining time is computed from time of day only. For example, a start
-                        // at 10:00:00 checked at 10:02:00 gives 300 - 120 = 180 s. The result is
-                        // only right when start and now fall on the same calendar day.
-                        TimeSpan timeOfDay = d.TimeOfDay;
-                        double totalSeconds = (timeOfDay.Add(value)).Subtract(DateTime.Now.TimeOfDay).TotalSeconds;
+                        // Remaining time from the saved start. For example, a start at 10:00:00
+                        // checked at 10:02:00 gives 300 - 120 = 180 s, also across midnight.
+                        double totalSeconds = d.Add(value).Subtract(DateTime.Now).TotalSeconds;
                         this.timertext[l].time = (float)totalSeconds;
                     }
                 }
@@ -380,16 +378,14 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
     }
 
     /// <summary>
-    /// Sets the remaining seconds from the saved start plus 300 s. This uses the same time-of-day
-    /// arithmetic as Start, so it is only correct within the same day.
+    /// Sets the remaining seconds from the saved start plus 300 s, as Start does.
     /// </summary>
     public void CaluclateTime(int btn)
     {
         TimeSpan value = TimeSpan.FromSeconds(300.0);
         DateTime now = DateTime.Now;
         DateTime dateTime = DateTime.Parse(this.file.LoadString("btn" + btn + "time"));
-        TimeSpan timeOfDay = dateTime.TimeOfDay;
-        this.timertext[btn].time = (float)(timeOfDay.Add(value)).Subtract(DateTime.Now.TimeOfDay).TotalSeconds;
+        this.timertext[btn].time = (float)dateTime.Add(value).Subtract(DateTime.Now).TotalSeconds;
     }
 
     public void checkOrders()

@@ -529,6 +529,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private float screen_width = Screen.width, screen_height = Screen.height;
     private Vector2 msg_size = new Vector2(0, 0);
+    private Vector2[] msg_base;
     private float per_size;
     public int msg_index = 0;
     Vector3 zero = Vector3.zero, one = Vector3.one;
@@ -546,10 +547,15 @@ public class GameManager : MonoBehaviour
         message.SetActive(true);
 
         message.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -300);
-        msg_size = message.GetComponent<RectTransform>().sizeDelta;
+        if (msg_base == null)
+        {
+            msg_base = new Vector2[Messages.Length];
+            for (int i = 0; i < Messages.Length; i++) msg_base[i] = Messages[i].GetComponent<RectTransform>().sizeDelta;
+        }
+        msg_size = msg_base[msg_index];
         // Height and width are scaled separately. On a 1920x1080 screen both factors are 100. On a
-        // 960x540 screen both are 50, so a 4x1 sizeDelta becomes 200x50. The factor multiplies the
-        // object's current sizeDelta each time that pooled message is shown.
+        // 960x540 screen both are 50, so a 4x1 sizeDelta becomes 200x50. The factor applies to the
+        // label's size as first shown, so a reused label keeps its size.
         per_size = (screen_height / 1080) * 100;
         msg_size.y *= per_size;
         per_size = (screen_width / 1920) * 100;

@@ -663,11 +663,8 @@ public class Shop : MonoBehaviour
                 crops[i].price.btn.transform.GetChild(4).gameObject.SetActive(false);
                 crops[i].price.btn.transform.GetChild(3).gameObject.SetActive(true);
                 crops[i].price.btn.transform.GetChild(2).gameObject.SetActive(false);
-                // Slot 1 is switched on and slot 3 is shown here, yet slot 2 is what gets saved.
-                // The slot used on screen and the slot saved differ in the crops, machines,
-                // vegetables and animals passes, so restored badges may not match what was shown.
-                Notification[1].SetActive(true);
-                file.SaveBool("Notification" + 2, true);
+                Notification[3].SetActive(true);
+                file.SaveBool("Notification" + 3, true);
                 crops[i].price.btn.transform.GetChild(1).GetChild(2).GetComponent<Text>().text = crops[i].price.price[crops[i].price.buy].ToString();
 
                 Notification[3].SetActive(true);
@@ -719,8 +716,8 @@ public class Shop : MonoBehaviour
                 machines[i].price.btn.transform.GetChild(4).gameObject.SetActive(false);
                 machines[i].price.btn.transform.GetChild(3).gameObject.SetActive(true);
                 machines[i].price.btn.transform.GetChild(2).gameObject.SetActive(false);
-                Notification[1].SetActive(true);
-                file.SaveBool("Notification" + 3, true);
+                Notification[2].SetActive(true);
+                file.SaveBool("Notification" + 2, true);
                 machines[i].price.btn.transform.GetChild(1).GetChild(2).GetComponent<Text>().text = machines[i].price.price[machines[i].price.buy].ToString();
 
                 Notification[2].SetActive(true);
@@ -772,7 +769,7 @@ public class Shop : MonoBehaviour
                 vegetables[i].price.btn.transform.GetChild(4).gameObject.SetActive(false);
                 vegetables[i].price.btn.transform.GetChild(3).gameObject.SetActive(true);
                 vegetables[i].price.btn.transform.GetChild(2).gameObject.SetActive(false);
-                Notification[1].SetActive(true);
+                Notification[4].SetActive(true);
                 file.SaveBool("Notification" + 4, true);
                 vegetables[i].price.btn.transform.GetChild(1).GetChild(2).GetComponent<Text>().text = vegetables[i].price.price[vegetables[i].price.buy].ToString();
 
@@ -873,7 +870,7 @@ public class Shop : MonoBehaviour
                 animal[i].price.btn.transform.GetChild(4).gameObject.SetActive(false);
                 animal[i].price.btn.transform.GetChild(3).gameObject.SetActive(true);
                 animal[i].price.btn.transform.GetChild(2).gameObject.SetActive(false);
-                Notification[1].SetActive(true);
+                Notification[6].SetActive(true);
                 file.SaveBool("Notification" + 6, true);
                 animal[i].price.btn.transform.GetChild(1).GetChild(2).GetComponent<Text>().text = animal[i].price.price[animal[i].price.buy].ToString();
 

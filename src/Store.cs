@@ -316,8 +316,8 @@ public class Store : MonoBehaviour, IPointerClickHandler
 
     public void discardbtn(EveryItem name)
     {
-        // Only the in-memory count is zeroed; this path does not save it to file.
         setQuantity(name, 0);
+        file.Save(_store.EveryItem[(int)name].name, 0);
 
     }
     public int getQuantity(EveryItem name)

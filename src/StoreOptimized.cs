@@ -169,9 +169,8 @@ public class StoreOptimized : MonoBehaviour ,IPointerClickHandler
     {
         m = _store.coins;
         _store.coins += money;
-        // The setter writes m while the label shows money, which the tween never changes, so the
-        // label shows the amount added rather than counting up.
-        DOTween.To(() => money, x => m = x, _store.coins, 0.5f).OnUpdate(() => {
+        // The label counts from the amount added up to the new total, as in Store.
+        DOTween.To(() => money, x => money = x, _store.coins, 0.5f).OnUpdate(() => {
             Coins.transform.GetChild(0).GetComponent<Text>().text = money.ToString();
         });
         file.Save("coins", _store.coins);

@@ -55,6 +55,8 @@ namespace StandIn
         /// <summary>Resets the engine to a clean state (a new program start) on the given save folder.</summary>
         public static void Boot(string saveFolder)
         {
+            PlayerPrefs.Flush();
+            ES2.Flush();
             foreach (var go in objects.ToArray()) go.destroyed = true;
             objects.Clear(); timers.Clear(); coroutines.Clear(); pendingStart.Clear(); updatable.Clear(); pendingDestroy.Clear();
             DG.Tweening.DOTween.KillAll();
