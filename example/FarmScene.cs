@@ -293,7 +293,7 @@ public static class FarmScene
         shop.fruits = new[] { new Shop.Fruit { Name = EveryItem.Apple, fruitColor = Color.red, TimeToGrow = 60, Quantity = 4, leveltounlock = 1, price = Price(shop, 0, 0, "fruitsBtn", "Apple Trees", 100, 200) } };
         var grid = Obj("GridVeiw", null, new Vector3(25, 40, -50));
         var mill = BuildMill(grid, save);
-        shop.machines = new[] { new Shop.Machines { Name = "Mill", machine = new[] { mill }, leveltounlock = 1, price = Price(shop, 1, 0, "machineBtn", "Mill", 300) } };
+        shop.machines = new[] { new Shop.Machines { Name = "Mill", machine = new[] { mill }, leveltounlock = 1, price = Price(shop, 1, 0, "machineBtn", "Flour Mill", 300) } };
         shop.crops = new[] { new Shop.Crop { Name = EveryItem.Wheat, crop = new[] { Plants(prefabs, "WheatPlants", "Wheat", true), Plants(prefabs, "WheatPlants2", "Wheat", true) }, quantity = 10, seed = Spr("WheatSeed"), Ripe = Tex("WheatRipe"), unRipe = Tex("WheatUnripe"), pick = Tex("WheatPick"), TimeToGrow = 90, leveltounlock = 1, scale = 0.1f, price = Price(shop, 2, 0, "cropsBtn", "Wheat Field", 150, 250) } };
         shop.vegetables = new[] { new Shop.Vegetables { Name = "Carrot", item = EveryItem.Carrot, vegetable = new[] { Plants(prefabs, "CarrotPlants", "Carrot", false), Plants(prefabs, "CarrotPlants2", "Carrot", false) }, seed = Spr("CarrotSeed"), Ripe = Tex("CarrotRipe"), unRipe = Tex("CarrotUnripe"), pick = Tex("CarrotPick"), TimeToGrow = 120, Quantity = 8, leveltounlock = 1, scale = 0.1f, LocalAngle = new Vector3(0, 0, 0), price = Price(shop, 3, 0, "vegetablesBtn", "Carrot Field", 200, 300) } };
         var flowers = Obj("Flowers", null, new Vector3(-15, 0, -8));

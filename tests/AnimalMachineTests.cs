@@ -124,7 +124,7 @@ public class AnimalMachineTests
         host.Run("tap BuildMenu/CloseMenu");
         host.Run("tap Gameplay/ShopBtn");
         host.Run("tap Shop/Tabs/Machines");
-        host.Run("tap Shop/Content/Machines/Mill");
+        host.Run("tap Shop/Content/Machines/FlourMill");
         host.Run("wait 2");
 
         var mill = Game.Find("GridVeiw/Mill/Machine").transform;

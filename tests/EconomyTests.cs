@@ -197,7 +197,7 @@ public class EconomyTests
         Store._store.coins = 1000;
         host.Run("tap Gameplay/ShopBtn");
         host.Run("tap Shop/Tabs/Machines");
-        host.Run("tap Shop/Content/Machines/Mill");
+        host.Run("tap Shop/Content/Machines/FlourMill");
         host.Run("tap Gameplay/ShopBtn");
         host.Run("tap Shop/Tabs/Machines");
         Shop.NewUnlocks();

@@ -38,7 +38,7 @@ public class StartTests
 
         host.Run("tap Gameplay/ShopBtn");
         host.Run("tap Shop/Tabs/Machines");
-        host.Run("tap Shop/Content/Machines/Mill");
+        host.Run("tap Shop/Content/Machines/FlourMill");
         host.Run("wait 1");
         Assert.Equal(1200, gm.store._store.coins);
 
