@@ -74,7 +74,7 @@ public class AnimalMachineTests
     [Fact]
     public void MillCooksFlourFromWheat()
     {
-        var host = Buy("Machines", "Mill");
+        var host = Buy("Machines", "FlourMill");
         var mill = Game.Get<Machine>("GridVeiw/Mill/Machine");
         host.Run("tap GridVeiw/Mill/Machine");
         Assert.True(GameManager.instance.Machine_canvas.enabled);
@@ -94,7 +94,7 @@ public class AnimalMachineTests
     [Fact]
     public void LockedAndShortRecipesDoNotCook()
     {
-        var host = Buy("Machines", "Mill");
+        var host = Buy("Machines", "FlourMill");
         var mill = Game.Get<Machine>("GridVeiw/Mill/Machine");
         host.Run("tap GridVeiw/Mill/Machine");
         host.Run("drag MachineCanvas/RecipeList/Content/Recipe1 MachineCanvas/RecipeList/Center");
