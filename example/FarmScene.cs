@@ -501,6 +501,7 @@ public static class FarmScene
         machineTut.IngredientArrow = AnimArrow("IngredientArrow", machineCanvas); machineTut.arrow = Arrow("MachineArrow", mill);
         machineTut.Shopbtn = shopBtn.gameObject; machineTut.MachineBTN = shop.machines[0].price.btn.gameObject;
         animalTut.animal = cowPen.GetComponent<AnimalsCart>().Animals[0].GetComponent<Animals>();
+        cowPen = cowPen.transform.parent.gameObject;
         animalTut.CowBTN = shop.animal[1].price.btn.gameObject; animalTut.AnimalPlace = cowPen; animalTut.Shopbtn = shopBtn.gameObject;
         animalTut.ShopArrow = AnimArrow("CowShopArrow", shopBtn.gameObject); animalTut.BtnArrow = AnimArrow("CowArrow", animalTut.CowBTN);
         animalTut.arrow = Arrow("AnimalArrow", cowPen);
@@ -678,9 +679,7 @@ public static class FarmScene
     {
         var pen = Obj(name, null, pos);
         Box("Floor", pen, Vector3.zero, new Vector3(12, 0.2f, 10));
-        var cart = pen.Add<AnimalsCart>();
-        cart.id = kind; cart.shop = shop; cart.file = save;
-        cart.Animals = new GameObject[2];
+        var animals = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
             var animal = Box(kind + (i + 1), pen, new Vector3(-3 + i * 6, 1, 0), new Vector3(1.8f, 2, 2));
@@ -706,9 +705,12 @@ public static class FarmScene
             a.pickable = Enumerable.Range(0, 2).Select(k => Obj("Item" + k, produce).transform).ToArray();
             a.pickable_pos = Enumerable.Range(0, 2).Select(k => Obj("ItemSlot" + k, pickBasket, new Vector3(k * 0.5f, 0.3f, 0)).transform).ToArray();
             a.animal = new Animals.Animal { animal1 = animal, feed1 = ai };
-            cart.Animals[i] = animal;
+            animals[i] = animal;
         }
-        return pen;
+        // The cart comes after the animals, so each animal starts before the cart hides it.
+        var cart = Obj("Cart", pen).Add<AnimalsCart>();
+        cart.id = kind; cart.shop = shop; cart.file = save; cart.Animals = animals;
+        return cart.gameObject;
     }
 
     static GameObject BuildMill(GameObject grid, Storeitems save)

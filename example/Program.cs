@@ -16,6 +16,7 @@ public class Host
 {
     readonly TextWriter output;
     Dictionary<string, string> lastScreen = new Dictionary<string, string>();
+    bool focused = true;
 
     public Host(string saveFolder, TextWriter output)
     {
@@ -74,8 +75,12 @@ public class Host
             case "pinch": Hands.Pinch(F(w[1])); return true;
             case "move": return OnScreen(w[1], go => Hands.Move(go, new Vector3(F(w[2]), F(w[3]), F(w[4]))));
             case "spray": return OnScreen(w[1], go => Hands.Spray(go, Need(w[2])));
-            case "focus": Hands.Focus(bool.Parse(w[1])); return true;
-            case "wait": Engine.Wait(F(w[1])); return true;
+            case "focus": focused = bool.Parse(w[1]); Hands.Focus(focused); return true;
+            case "wait":
+                // Away from the app no frames run, while the clock goes on.
+                if (focused) Engine.Wait(F(w[1]));
+                else System.Threading.Thread.Sleep((int)(F(w[1]) * 1000));
+                return true;
             case "show": Show(w.Length > 1 ? Need(w[1]) : null); return true;
             default: output.WriteLine("(unknown command " + w[0] + ")"); return false;
         }

@@ -89,8 +89,7 @@ public class LandXMLParsing : MonoBehaviour {
     }
     string getPath()
     { 
-     // No separator is added, so the file name is appended directly to the folder path.
-     return Application.persistentDataPath + fileName;
+     return Path.Combine(Application.persistentDataPath, fileName);
     }
     string GetiPhoneDocumentsPath()
     {
