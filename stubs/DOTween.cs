@@ -33,8 +33,6 @@ namespace DG.Tweening
         internal TweenCallback onStart, onUpdate, onComplete;
         internal Action begin;
         internal Action<float> apply;
-        public bool IsActive() { return !killed; }
-        public void Kill(bool complete = false) { DOTween.KillTween(this, complete); }
     }
     public class Tweener : Tween { }
     public sealed class Sequence : Tween { }

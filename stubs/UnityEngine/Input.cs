@@ -31,7 +31,6 @@ namespace UnityEngine
         public static Touch[] touches { get { return touchList; } }
         public static Touch GetTouch(int i) { return touchList[i]; }
         public static bool GetMouseButton(int b) { return b == 0 && held; }
-        public static bool GetMouseButtonDown(int b) { return b == 0 && down; }
         public static bool GetMouseButtonUp(int b) { return b == 0 && up; }
 
         internal static void Reset() { held = down = up = false; touchList = new Touch[0]; scripted.Clear(); current.Clear(); }
@@ -54,7 +53,6 @@ namespace UnityEngine.EventSystems
         public Vector2 delta { get; set; }
         public GameObject pointerDrag { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject pointerEnter { get; set; }
     }
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }

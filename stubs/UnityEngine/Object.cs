@@ -26,7 +26,6 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override string ToString() { return name; }
-        public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t)
@@ -37,7 +36,6 @@ namespace UnityEngine
             Engine.pendingDestroy.Add(obj);
         }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, null, null, parent); }
@@ -77,7 +75,6 @@ namespace UnityEngine
         public Transform transform { get { return transformRef; } }
         public GameObject gameObject { get { return this; } }
         public string tag { get { return tagName; } set { tagName = value; } }
-        public int layer { get; set; }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
@@ -105,7 +102,6 @@ namespace UnityEngine
             return c;
         }
         public T GetComponent<T>() { foreach (var c in components) if (c is T t && !c.destroyed) return t; return default(T); }
-        public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>()
@@ -146,7 +142,6 @@ namespace UnityEngine
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public bool CompareTag(string t) { return owner.CompareTag(t); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
@@ -181,21 +176,12 @@ namespace UnityEngine
             var self = this;
             Engine.Schedule(Time.time + time, () => { if (self) Engine.Call(self, method); }, this);
         }
-        public void InvokeRepeating(string method, float time, float rate)
-        {
-            Invoke(method, time);
-            Engine.Schedule(Time.time + time, () => { if (this) InvokeRepeating(method, rate, rate); }, this);
-        }
-        public void CancelInvoke() { Engine.timers.RemoveAll(t => t.owner == this); }
-        public bool IsInvoking(string method) { return Engine.timers.Any(t => t.owner == this); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string method)
         {
             var m = Engine.FindMethod(GetType(), method, 0);
             return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true; }
     }
 
     public class YieldInstruction { }

@@ -84,7 +84,6 @@ namespace UnityEngine
         public Material() { }
         public Material(Material source) { name = source.name; color = source.color; foreach (var p in source.textures) textures[p.Key] = p.Value; foreach (var p in source.offsets) offsets[p.Key] = p.Value; }
         internal Material Copy() { return new Material(this); }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetTexture(string prop, Texture t) { textures[prop] = t; }
         public Texture GetTexture(string prop) { return textures.TryGetValue(prop, out var t) ? t : null; }
         public void SetTextureOffset(string prop, Vector2 offset) { offsets[prop] = offset; }
@@ -96,7 +95,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         Material[] mats = { new Material() };
         public Material material { get { return mats[0]; } set { mats[0] = value; } }
-        public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
         public Material[] materials { get { return mats; } set { mats = value; } }
     }
     public class MeshRenderer : Renderer { }
@@ -116,7 +114,6 @@ namespace UnityEngine
         public EmissionModule emission { get { return new EmissionModule { system = this }; } }
         public void Play() { isPlaying = true; }
         public void Play(bool withChildren) { Play(); if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.isPlaying = true; }
-        public void Stop() { isPlaying = false; }
         public void Emit(int count) { emitted += count; }
     }
 
@@ -124,7 +121,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume { get; set; } = 1;
-        public AudioClip clip { get; set; }
         public bool isPlaying { get; private set; }
         public AudioClip lastPlayed { get; private set; }
         public void PlayOneShot(AudioClip c) { if (enabled) lastPlayed = c; }

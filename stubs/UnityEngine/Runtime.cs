@@ -38,7 +38,6 @@ namespace UnityEngine
         public static string persistentDataPath { get; internal set; } = Path.GetFullPath("save");
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/') + "/Data"; } }
         public static void OpenURL(string url) { Engine.Log("OpenURL: " + url); }
-        public static void Quit() { }
     }
 
     public static class PlayerPrefs
@@ -65,10 +64,8 @@ namespace UnityEngine
         public static void Save() { Flush(); }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteAll() { values.Clear(); dirty = true; }
-        public static void DeleteKey(string key) { values.Remove(key); dirty = true; }
         public static void SetInt(string key, int v) { values[key] = v.ToString(CultureInfo.InvariantCulture); dirty = true; }
         public static void SetFloat(string key, float v) { values[key] = v.ToString("R", CultureInfo.InvariantCulture); dirty = true; }
-        public static void SetString(string key, string v) { values[key] = v; dirty = true; }
         public static int GetInt(string key, int def = 0)
         {
             return values.TryGetValue(key, out var s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? (int)f : def;
@@ -77,7 +74,6 @@ namespace UnityEngine
         {
             return values.TryGetValue(key, out var s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : def;
         }
-        public static string GetString(string key, string def = "") { return values.TryGetValue(key, out var s) ? s : def; }
     }
 
     public class TextAsset : Object

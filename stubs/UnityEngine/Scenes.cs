@@ -59,7 +59,6 @@ namespace UnityEngine.SceneManagement
             loads.Add(op);
             return op;
         }
-        public static void LoadScene(string name) { Engine.LoadScene(name); }
         internal static void Step()
         {
             foreach (var op in loads.ToArray())

@@ -46,15 +46,12 @@ namespace UnityEngine
             v = Quaternion.Inverse(localRot) * v;
             return new Vector3(Div(v.x, scale.x), Div(v.y, scale.y), Div(v.z, scale.z));
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
         public Transform parent { get { return parentRef; } set { SetParent(value, true); } }
         public Transform root { get { var t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
-        public int GetSiblingIndex() { return parentRef == null ? 0 : parentRef.children.IndexOf(this); }
-        public void SetSiblingIndex(int i) { if (parentRef != null) { parentRef.children.Remove(this); parentRef.children.Insert(System.Math.Min(i, parentRef.children.Count), this); } }
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -100,7 +97,6 @@ namespace UnityEngine
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-        public void Translate(Vector3 d) { position = position + rotation * d; }
 
         public System.Collections.IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
@@ -113,8 +109,5 @@ namespace UnityEngine
             set { localPos = new Vector3(value.x, value.y, localPos.z); }
         }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchorMin { get; set; }
-        public Vector2 anchorMax { get; set; }
-        public Vector2 pivot { get; set; }
     }
 }

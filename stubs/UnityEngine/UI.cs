@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }
 
@@ -38,7 +37,6 @@ namespace UnityEngine.Events
             if (m == null) throw new ArgumentException("no method " + method + " on " + target.GetType().Name);
             persistent.Add(new Call { target = target, method = m, args = args });
         }
-        public int GetPersistentEventCount() { return persistent.Count; }
         internal void InvokePersistent(object dynamicArg)
         {
             foreach (var c in persistent.ToArray())
@@ -102,8 +100,6 @@ namespace UnityEngine.UI
         public Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        /// <summary>True while the element is active, enabled and under enabled canvases only.</summary>
-        public bool IsShown() { return isActiveAndEnabled && UIRules.OnEnabledCanvas(gameObject); }
     }
 
     public class Image : Graphic
@@ -124,13 +120,12 @@ namespace UnityEngine.UI
 
     public class Outline : MonoBehaviour
     {
-        public Color effectColor { get; set; } = Color.black;
+        public Color effectColor { get; set; } = new Color(0, 0, 0);
     }
 
     public class Selectable : MonoBehaviour
     {
         public bool interactable { get; set; } = true;
-        public bool IsInteractable() { return interactable; }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -151,7 +146,6 @@ namespace UnityEngine.UI
         public float minValue { get { return min; } set { min = value; Set(current, true); } }
         public float maxValue { get { return max; } set { max = value; Set(current, true); } }
         public float value { get { return current; } set { Set(value, true); } }
-        public void SetValueWithoutNotify(float v) { Set(v, false); }
         void Set(float v, bool notify)
         {
             v = Mathf.Clamp(v, min, max);
