@@ -81,7 +81,7 @@ public class Host
                 if (focused) Engine.Wait(F(w[1]));
                 else System.Threading.Thread.Sleep((int)(F(w[1]) * 1000));
                 return true;
-            case "show": Show(w.Length > 1 ? Need(w[1]) : null); return true;
+            case "show": Show(w.Length > 1 ? Need(string.Join(" ", w.Skip(1))) : null); return true;
             default: output.WriteLine("(unknown command " + w[0] + ")"); return false;
         }
     }
@@ -137,6 +137,7 @@ public class Host
             if (text != null && text.enabled) value = text.text;
             else if (slider != null) value = slider.value.ToString("0.##", CultureInfo.InvariantCulture) + " / " + slider.maxValue.ToString("0.##", CultureInfo.InvariantCulture);
             else if (image != null && image.enabled && image.fillAmount < 1) value = "filled " + (int)(image.fillAmount * 100) + "%";
+            else if (go.GetComponent<Button>() != null && image != null && image.color.a > 0.5f) value = "(button)";
             if (value == null) continue;
             var key = Engine.PathOf(go);
             for (int n = 2; result.ContainsKey(key); n++) key = Engine.PathOf(go) + "#" + n;
