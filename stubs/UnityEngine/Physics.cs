@@ -87,7 +87,6 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public bool freezeRotation { get; set; }
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForceAtPosition(force, transform.position, mode); }
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;

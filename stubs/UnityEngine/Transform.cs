@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Transform : Component, System.Collections.IEnumerable
+    public class Transform : Component
     {
         internal Transform parentRef;
         internal readonly List<Transform> children = new List<Transform>();
@@ -97,8 +97,6 @@ namespace UnityEngine
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-
-        public System.Collections.IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
     public sealed class RectTransform : Transform

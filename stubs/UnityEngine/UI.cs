@@ -15,7 +15,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1;
-        public bool interactable { get; set; } = true;
     }
 }
 
