@@ -7,9 +7,16 @@ public static class Game
 {
     public static StringWriter Output;
 
+    static readonly string Root = Path.Combine(Path.GetTempPath(), "farm-tests");
+
+    static Game()
+    {
+        if (Directory.Exists(Root)) Directory.Delete(Root, true);
+    }
+
     public static string NewFolder(bool pastTutorial)
     {
-        var folder = Path.Combine(Path.GetTempPath(), "farm-test-" + Path.GetRandomFileName());
+        var folder = Path.Combine(Root, Path.GetRandomFileName());
         Directory.CreateDirectory(folder);
         if (pastTutorial) File.WriteAllText(Path.Combine(folder, "PlayerPrefs.txt"), "tutorial = 11\n");
         return folder;
