@@ -42,8 +42,7 @@ namespace StandIn
         public static void LoadScene(string name)
         {
             foreach (var go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
-            objects.Clear(); timers.Clear(); coroutines.Clear(); pendingStart.Clear(); updatable.Clear();
-            DG.Tweening.DOTween.KillAll();
+            Clear();
             ActiveScene = name;
             loading = true;
             try { scenes[name](); }
@@ -58,8 +57,7 @@ namespace StandIn
             PlayerPrefs.Flush();
             ES2.Flush();
             foreach (var go in objects.ToArray()) go.destroyed = true;
-            objects.Clear(); timers.Clear(); coroutines.Clear(); pendingStart.Clear(); updatable.Clear(); pendingDestroy.Clear();
-            DG.Tweening.DOTween.KillAll();
+            Clear();
             Time.Reset();
             Input.Reset();
             frame = 0;
@@ -67,6 +65,12 @@ namespace StandIn
             System.IO.Directory.CreateDirectory(Application.persistentDataPath);
             PlayerPrefs.Load();
             ES2.Reset();
+        }
+
+        static void Clear()
+        {
+            objects.Clear(); timers.Clear(); coroutines.Clear(); pendingStart.Clear(); updatable.Clear(); pendingDestroy.Clear();
+            DG.Tweening.DOTween.KillAll();
         }
 
         // ---- life cycle ----

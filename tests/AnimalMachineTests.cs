@@ -6,9 +6,7 @@ public class AnimalMachineTests
     static Host Buy(string tab, string item)
     {
         var host = Game.Start(Game.NewFolder(true));
-        host.Run("tap Gameplay/ShopBtn");
-        host.Run("tap Shop/Tabs/" + tab);
-        host.Run("tap Shop/Content/" + tab + "/" + item);
+        Game.Buy(host, tab, item);
         host.Run("wait 2");
         return host;
     }
@@ -59,9 +57,7 @@ public class AnimalMachineTests
         var host = Game.Start(folder);
         for (int i = 0; i < 2; i++)
         {
-            host.Run("tap Gameplay/ShopBtn");
-            host.Run("tap Shop/Tabs/Animals");
-            host.Run("tap Shop/Content/Animals/Cow");
+            Game.Buy(host, "Animals", "Cow");
             host.Run("wait 1");
         }
         Assert.Equal(1500 - 200 - 300, Store._store.coins);
@@ -122,9 +118,7 @@ public class AnimalMachineTests
         host.Run("tap BuildMenu/Buildings/Icon(Clone)");
         Assert.Equal(new Vector3(0, 0.02f, -36), GameObject.Find("Well(Clone)").transform.position);
         host.Run("tap BuildMenu/CloseMenu");
-        host.Run("tap Gameplay/ShopBtn");
-        host.Run("tap Shop/Tabs/Machines");
-        host.Run("tap Shop/Content/Machines/FlourMill");
+        Game.Buy(host, "Machines", "FlourMill");
         host.Run("wait 2");
 
         var mill = Game.Find("GridVeiw/Mill/Machine").transform;

@@ -177,30 +177,21 @@ public class EconomyTests
         host.Run("tap Shop/Tabs/Decorations");
         host.Run("tap Shop/Content/Decorations/Flowers");
         Assert.True(Game.Find("Flowers").activeSelf);
-        for (int i = 0; i < 2; i++)
-        {
-            host.Run("tap Gameplay/ShopBtn");
-            host.Run("tap Shop/Tabs/Animals");
-            host.Run("tap Shop/Content/Animals/Cow");
-        }
+        for (int i = 0; i < 2; i++) Game.Buy(host, "Animals", "Cow");
         Assert.True(Game.Find("Shop/Content/Animals/Cow/Sold").activeSelf);
         Assert.False(Shop.animal[1].price.btn.enabled);
         Store._store.coins = 50;
         Shop.machineBtn(0);
         host.Run("wait 0.1");
         Assert.Contains("Dont have enough coins", Game.Output.ToString());
-        host.Run("tap Gameplay/ShopBtn");
-        host.Run("tap Shop/Tabs/Fruits");
         Store._store.coins = 1000;
-        host.Run("tap Shop/Content/Fruits/AppleTrees");
+        Game.Buy(host, "Fruits", "AppleTrees");
         host.Run("tap Gameplay/CancelPlacing");
         host.Run("tap Orchard2");
         Assert.False(Game.Get<Fruits>("Orchard2").bought);
         host.Run("tap Gameplay/CancelPlacing");
         Store._store.coins = 1000;
-        host.Run("tap Gameplay/ShopBtn");
-        host.Run("tap Shop/Tabs/Machines");
-        host.Run("tap Shop/Content/Machines/FlourMill");
+        Game.Buy(host, "Machines", "FlourMill");
         host.Run("tap Gameplay/ShopBtn");
         host.Run("tap Shop/Tabs/Machines");
         Shop.NewUnlocks();

@@ -6,9 +6,7 @@ public class FieldTests
     static Host Bought(string tab, string item, string plot)
     {
         var host = Game.Start(Game.NewFolder(true));
-        host.Run("tap Gameplay/ShopBtn");
-        host.Run("tap Shop/Tabs/" + tab);
-        host.Run("tap Shop/Content/" + tab + "/" + item);
+        Game.Buy(host, tab, item);
         host.Run("tap " + plot);
         host.Run("wait 3");
         return host;
@@ -20,6 +18,21 @@ public class FieldTests
             host.Run("move " + vehicle + " " + (x + lane) + " 1 -6");
             host.Run("move " + vehicle + " " + (x + lane) + " 1 6");
         }
+    }
+    static void Plow(Host host, params float[] lanes)
+    {
+        host.Run("tap Vegetable");
+        host.Run("tap Interaction/Plow");
+        host.Run("wait 3");
+        Drive(host, "Tractor", -25, lanes);
+        host.Run("wait 2");
+    }
+    static void Water(Host host, int bases)
+    {
+        host.Run("tap Orchard2");
+        host.Run("tap Interaction/Water");
+        host.Run("wait 1");
+        for (int i = 0; i < bases; i++) host.Run("spray Character/Hose Orchard2/Trees/Base" + i);
     }
     static int Stock(EveryItem item) { return GameManager.instance.store.getQuantity(item); }
 
@@ -35,11 +48,7 @@ public class FieldTests
         var veg = Game.Get<Vegetable>("Vegetable");
         Assert.Equal(1300, GameManager.instance.store._store.coins);
         Assert.Equal(1, GameManager.instance.Shop.GetComponent<Shop>().file.Load("Vegetables0Price"));
-        host.Run("tap Vegetable");
-        host.Run("tap Interaction/Plow");
-        host.Run("wait 3");
-        Drive(host, "Tractor", -25, -3, 0, 3);
-        host.Run("wait 2");
+        Plow(host, -3, 0, 3);
         Assert.Contains("Plowing Done", Game.Output.ToString());
         host.Run("tap Vegetable");
         host.Run("tap Interaction/Seed");
@@ -78,10 +87,7 @@ public class FieldTests
     public void OrchardIsWateredGrownAndPicked()
     {
         var host = Bought("Fruits", "AppleTrees", "Orchard2");
-        host.Run("tap Orchard2");
-        host.Run("tap Interaction/Water");
-        host.Run("wait 1");
-        for (int i = 0; i < 4; i++) host.Run("spray Character/Hose Orchard2/Trees/Base" + i);
+        Water(host, 4);
         Assert.Contains("Watering Completed", Game.Output.ToString());
         host.Run("wait 4");
         host.Run("tap Interaction/Time/Skip");
@@ -97,9 +103,7 @@ public class FieldTests
     public void SkipNeedsCoins()
     {
         var host = Bought("Fruits", "AppleTrees", "Orchard2");
-        host.Run("tap Orchard2");
-        host.Run("tap Interaction/Water");
-        for (int i = 0; i < 4; i++) host.Run("spray Character/Hose Orchard2/Trees/Base" + i);
+        Water(host, 4);
         host.Run("wait 4");
         var orchard = Game.Get<Fruits>("Orchard2");
         GameManager.instance.store._store.coins = 10;
@@ -113,11 +117,7 @@ public class FieldTests
     public void PlowingNeedsEightyPercentOfTheQuads()
     {
         var host = Bought("Vegetables", "CarrotField", "Vegetable");
-        host.Run("tap Vegetable");
-        host.Run("tap Interaction/Plow");
-        host.Run("wait 3");
-        Drive(host, "Tractor", -25, -3, 0);
-        host.Run("wait 1");
+        Plow(host, -3, 0);
         var veg = Game.Get<Vegetable>("Vegetable");
         Assert.False(veg.plowed);
         Drive(host, "Tractor", -25, 3);
@@ -129,9 +129,7 @@ public class FieldTests
     public void WateringNeedsMostOfTheTreeBasesWet()
     {
         var host = Bought("Fruits", "AppleTrees", "Orchard2");
-        host.Run("tap Orchard2");
-        host.Run("tap Interaction/Water");
-        for (int i = 0; i < 3; i++) host.Run("spray Character/Hose Orchard2/Trees/Base" + i);
+        Water(host, 3);
         var orchard = Game.Get<Fruits>("Orchard2");
         Assert.True(orchard.watering);
         host.Run("spray Character/Hose Orchard2/Trees/Base3");
@@ -144,10 +142,7 @@ public class FieldTests
     {
         var host = Bought("Vegetables", "CarrotField", "Vegetable");
         var veg = Game.Get<Vegetable>("Vegetable");
-        host.Run("tap Vegetable");
-        host.Run("tap Interaction/Plow");
-        Drive(host, "Tractor", -25, -3, 0, 3);
-        host.Run("wait 3");
+        Plow(host, -3, 0, 3);
         host.Run("tap Vegetable");
         host.Run("tap Interaction/Seed");
         host.Run("wait 115");

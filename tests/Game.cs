@@ -32,6 +32,14 @@ public static class Game
         return host;
     }
 
+    /// <summary>Opens the shop, picks the tab and taps the item's buy button.</summary>
+    public static void Buy(Host host, string tab, string item)
+    {
+        host.Run("tap Gameplay/ShopBtn");
+        host.Run("tap Shop/Tabs/" + tab);
+        host.Run("tap Shop/Content/" + tab + "/" + item);
+    }
+
     public static GameObject Find(string path) { return Engine.Find(path, false); }
     public static T Get<T>(string path) where T : Component { return Find(path).GetComponent<T>(); }
     public static string Text(string path) { return Get<UnityEngine.UI.Text>(path).text; }

@@ -36,9 +36,7 @@ public class StartTests
         foreach (var key in new[] { "coins", "Wheat", "Fruits0Price", "btn0", "Vegetables1bought", "Crops1bought", "AnimalsCowbought" })
             Assert.Contains(key + "\t", saved);
 
-        host.Run("tap Gameplay/ShopBtn");
-        host.Run("tap Shop/Tabs/Machines");
-        host.Run("tap Shop/Content/Machines/FlourMill");
+        Game.Buy(host, "Machines", "FlourMill");
         host.Run("wait 1");
         Assert.Equal(1200, gm.store._store.coins);
 

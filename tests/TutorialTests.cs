@@ -46,9 +46,7 @@ public class TutorialTests
     {
         var folder = Game.NewFolder(false);
         var host = Game.Start(folder);
-        host.Run("tap Gameplay/ShopBtn");
-        host.Run("tap Shop/Tabs/Decorations");
-        host.Run("tap Shop/Content/Decorations/Flowers");
+        Game.Buy(host, "Decorations", "Flowers");
         host.Run("wait 1");
         Assert.Equal(0, PlayerPrefs.GetInt("tutorial"));
         Game.Start(folder);

@@ -262,7 +262,7 @@ namespace StandIn
             var start = go.transform.position;
             int n = Math.Max(1, (int)Math.Ceiling(Vector3.Distance(start, target) / step));
             var frames = new List<Action>();
-            for (int i = 1; i <= n; i++) { var p = Vector3.Lerp(start, target, (float)i / n); frames.Add(() => Physics.Sweep(go, p, step)); }
+            for (int i = 1; i <= n; i++) { var p = Vector3.Lerp(start, target, (float)i / n); frames.Add(() => Physics.Sweep(go, p)); }
             Frames(frames.ToArray());
         }
 

@@ -141,31 +141,26 @@ namespace UnityEngine
 
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        /// <summary>Moves a root object to a position in small steps, sending OnTriggerEnter to both
-        /// sides of every collider pair that starts to overlap on the way.</summary>
-        public static void Sweep(GameObject mover, Vector3 target, float step = 0.5f)
+        /// <summary>Moves a root object to a position, sending OnTriggerEnter to both sides of every
+        /// collider pair that starts to overlap there.</summary>
+        public static void Sweep(GameObject mover, Vector3 target)
         {
-            var start = mover.transform.position;
-            int n = Math.Max(1, (int)Math.Ceiling(Vector3.Distance(start, target) / step));
-            for (int i = 1; i <= n; i++)
-            {
-                mover.transform.position = Vector3.Lerp(start, target, (float)i / n);
-                var mine = mover.GetComponentsInChildren<Collider>().Where(c => c.Live).ToList();
-                var others = All().Where(c => !c.transform.IsChildOf(mover.transform)).ToList();
-                foreach (var a in mine)
-                    foreach (var b in others)
+            mover.transform.position = target;
+            var mine = mover.GetComponentsInChildren<Collider>().Where(c => c.Live).ToList();
+            var others = All().Where(c => !c.transform.IsChildOf(mover.transform)).ToList();
+            foreach (var a in mine)
+                foreach (var b in others)
+                {
+                    if (!a.Live || !b.Live) continue;
+                    bool now = a.Overlaps(b);
+                    if (now && touching.Add((a, b)))
                     {
-                        if (!a.Live || !b.Live) continue;
-                        bool now = a.Overlaps(b);
-                        if (now && touching.Add((a, b)))
-                        {
-                            Send(a.gameObject, "OnTriggerEnter", b);
-                            if (a.gameObject != mover) Send(mover, "OnTriggerEnter", b);
-                            Send(b.gameObject, "OnTriggerEnter", a);
-                        }
-                        else if (!now) touching.Remove((a, b));
+                        Send(a.gameObject, "OnTriggerEnter", b);
+                        if (a.gameObject != mover) Send(mover, "OnTriggerEnter", b);
+                        Send(b.gameObject, "OnTriggerEnter", a);
                     }
-            }
+                    else if (!now) touching.Remove((a, b));
+                }
         }
         static void Send(GameObject go, string method, object arg)
         {
