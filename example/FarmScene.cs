@@ -25,6 +25,7 @@ public static class FarmScene
         var loading = Obj("Loading", null).Add<global::Loading>();
         loading.load = bar;
         loading.level = Farm;
+        Btn("Play", canvas, 0, -450).Wire(loading, "OnClick", Farm);
     }
 
     static readonly EveryItem[] Items = (EveryItem[])System.Enum.GetValues(typeof(EveryItem));
@@ -286,7 +287,8 @@ public static class FarmScene
         shop.Content = content;
         shop.BackGround = Panel("BackGround", shopCanvas); shop.ForeGround = Panel("ForeGround", shopCanvas);
         shop.AnimalsGrid = content.transform.GetChild(5).gameObject;
-        shop.Cancel = Btn("CancelPlacing", gameplay, 0, -450, gm, "BuyCancel").gameObject;
+        // Placing mode hides the HUD, so its Cancel button sits on a canvas of its own.
+        shop.Cancel = Btn("CancelPlacing", Canvas("Placing"), 0, -450, gm, "BuyCancel").gameObject;
         shop.Cancel.GetComponent<Button>().Wire(gm, "DefaultTouch");
         shop.Cancel.SetActive(false);
 
@@ -432,8 +434,8 @@ public static class FarmScene
         all.imgPrefab = icon.gameObject;
         all.lstRoads = Panel("Roads", buildMenu, -300, -440); all.lstBuildings = Panel("Buildings", buildMenu, 0, -440); all.lstServices = Panel("Services", buildMenu, 300, -440);
         foreach (var list in new[] { all.lstRoads, all.lstBuildings, all.lstServices }) list.Add<HorizontalLayoutGroup>();
-        all.famBuildings.Add(BuildItem(prefabs, "Well", 10, 0));
-        all.famServices.Add(BuildItem(prefabs, "Bakery", 11, 250));
+        all.famBuildings.Add(BuildItem(prefabs, "Well", "Well", 10, 0, Recipe(EveryItem.Sugar, EveryItem.Sugarcane, 2, 20, 1), Recipe(EveryItem.Wheatflour, EveryItem.Wheat, 2, 20, 1)));
+        all.famServices.Add(BuildItem(prefabs, "Bakery", "Bakery", 11, 250, Recipe(EveryItem.Wheatflour, EveryItem.Wheat, 4, 45, 1), Recipe(EveryItem.Sugar, EveryItem.Sugarcane, 4, 90, 2)));
         buildBtn.Wire(buildMenu.GetComponent<Canvas>(), "set_enabled", true);
         Btn("CloseMenu", buildMenu, 850, -300, buildMenu.GetComponent<Canvas>(), "set_enabled", false);
 
@@ -451,37 +453,6 @@ public static class FarmScene
         var href = Panel("Href", hrefCanvas, -700, -480);
         href.Add<TextPic>().text = "Made with love, visit <a href=farm>our farm</a>";
         href.Add<testHref>();
-
-        // ---- StoreOptimized on its own panel ----
-        var optCanvas = Canvas("StorePanel", false);
-        var opt = optCanvas.Add<StoreOptimized>();
-        opt.file = save; opt.farmorders = orders; opt.time = 0.1f;
-        opt.Recipebtns = recipeContent; opt.RecipeIngredients = ingredients; opt.Glow = glow; opt.Detail = detail;
-        opt.ingredientsSprites.AddRange(store.ingredientsSprites); opt.ingredientsQuantity.AddRange(store.ingredientsQuantity);
-        var optBar = Panel("Capacity", optCanvas, 0, 400);
-        optBar.Add<Slider>().maxValue = 100;
-        Panel("Background", optBar); Panel("Fill", optBar); Panel("Handle", optBar); Label("Text", optBar);
-        opt.Capacitybar = optBar;
-        var optExpand = Btn("Expand", optCanvas, 600, 400, opt, "store_expansion");
-        opt.expandbtn = optExpand.gameObject;
-        opt.Amount = Label("Amount", Panel("Price", optExpand.gameObject)).gameObject;
-        opt.Capacity = Label("Expansion", optCanvas, "", 300, 400).gameObject;
-        opt.Coins = Panel("Coins", optCanvas, 600, 480);
-        Label("Amount", opt.Coins);
-        opt.discardbtns = Panel("Discards", optCanvas, 0, -200);
-        opt.StoreContent = Panel("Items", optCanvas);
-        opt._store = new StoreOptimized.store
-        {
-            expansion = store._store.expansion, expansion_cost = store._store.expansion_cost,
-            crops = Opt(EveryItem.Wheat, EveryItem.Corn, EveryItem.Sugarcane), Fruits = Opt(EveryItem.Apple), vegetables = Opt(EveryItem.Carrot),
-            dairy = Opt(EveryItem.Milk, EveryItem.Egg), dishes = Opt(EveryItem.Wheatflour, EveryItem.Sugar),
-        };
-        for (int i = 0; i < Items.Length; i++)
-        {
-            var slot = Panel(Items[i].ToString(), opt.StoreContent, -600 + i * 150, 0);
-            Img("Icon", slot); Label("Count", slot);
-            Img("Full", Btn(Items[i].ToString(), opt.discardbtns, -600 + i * 150, 0, opt, "discardbtn", Items[i].ToString()).gameObject, 0, 40, false);
-        }
 
         // ---- tutorial ----
         var tutCanvas = Canvas("Tutorial");
@@ -517,7 +488,6 @@ public static class FarmScene
     }
 
     static Store.items[] Pick(Store store, params EveryItem[] items) { return items.Select(i => store._store.EveryItem[(int)i]).ToArray(); }
-    static StoreOptimized.items[] Opt(params EveryItem[] items) { return items.Select(i => new StoreOptimized.items { name = i.ToString(), sprite = Spr(i.ToString()) }).ToArray(); }
 
     static FarmOrders.Orders Order(string name, EveryItem item, int level, params int[][] variants)
     {
@@ -630,8 +600,8 @@ public static class FarmScene
             cube.SetActive(false);
             crops.harvested[i] = cube;
         }
-        // The slide-to-seed slider floats over the field.
-        var sliderCanvas = Canvas("SeedSlider", true, field);
+        // The slide-to-seed slider is on the sign board, shown while the bought field waits for seed.
+        var sliderCanvas = Canvas("SeedSlider", true, sign);
         var slider = Panel("Slider", sliderCanvas).Add<Slider>();
         slider.onValueChanged.AddPersistentListener(seeding, "onvalue");
         seeding.slider = slider.gameObject;
@@ -717,7 +687,18 @@ public static class FarmScene
     {
         var mill = Obj("Mill", grid);
         mill.SetActive(false);
-        var body = Box("Machine", mill, new Vector3(0, 2.5f, 0), new Vector3(5, 4, 5));
+        var item = BuildItem(mill, "Machine", "Mill", 1, 300,
+            Recipe(EveryItem.Wheatflour, EveryItem.Wheat, 3, 30, 1), Recipe(EveryItem.Sugar, EveryItem.Sugarcane, 3, 60, 3));
+        Btn("Move", Canvas("MoveCanvas", true, mill), 0, 6, item, "go_editing");
+        GameObject.Find("GameManager").GetComponent<GameManager>().machines.Add(item.GetComponent<Machine>());
+        return mill;
+    }
+
+    /// <summary>A placed machine (the mill, the build menu's items): its body with the camera anchor,
+    /// dish and fill bar, a Machine with the recipes and the Item that moves it.</summary>
+    static Item BuildItem(GameObject parent, string name, string title, int prefId, int cost, params Machine.Recipe[] recipes)
+    {
+        var body = Box(name, parent, new Vector3(0, 2.5f, 0), new Vector3(5, 4, 5));
         Obj("CameraPos", body, new Vector3(0, 2, -3));
         var canvas = Canvas("Canvas", true, body);
         var dish = Img("Dish", canvas, 0, 0.8f);
@@ -725,26 +706,16 @@ public static class FarmScene
         Img("Fill", Img("FillBack", canvas, 0, 0.5f).gameObject).fillAmount = 0;
         var machine = body.Add<Machine>();
         var item = body.Add<Item>();
-        Btn("Move", Canvas("MoveCanvas", true, mill), 0, 6, item, "go_editing");
-        machine.id = 1; machine.o_id = 1; machine.name = Spr("MillTitle"); machine.particle = Particles("Smoke", body);
+        machine.id = prefId; machine.o_id = 1; machine.name = Spr(title + "Title"); machine.particle = Particles("Smoke", body);
         machine.skipTime = GameObject.Find("Interaction/Time/Skip"); machine.Skiptext = GameObject.Find("Interaction/Time/Skip/Price");
-        machine.Recipes = new[]
-        {
-            new Machine.Recipe { Name = "Wheatflour", item = EveryItem.Wheatflour, DishSprite = Spr("Flour"), Detail = Spr("FlourDetail"), DishSprite_Pick = Spr("FlourBag"), Time = 30, leveltounlock = 1,
-                ingredients = new[] { new Machine.Ingredients { ingredientsprite = Spr("Wheat"), item = EveryItem.Wheat, catagory = Catagory.Crops, quantity = 3 } } },
-            new Machine.Recipe { Name = "Sugar", item = EveryItem.Sugar, DishSprite = Spr("Sugar"), Detail = Spr("SugarDetail"), DishSprite_Pick = Spr("SugarBag"), Time = 60, leveltounlock = 3,
-                ingredients = new[] { new Machine.Ingredients { ingredientsprite = Spr("Sugarcane"), item = EveryItem.Sugarcane, catagory = Catagory.Crops, quantity = 3 } } },
-        };
-        item.title = "Mill"; item.prefId = 1; item.cost = 300;
-        GameObject.Find("GameManager").GetComponent<GameManager>().machines.Add(machine);
-        return mill;
+        machine.Recipes = recipes;
+        item.title = title; item.prefId = prefId; item.cost = cost; item.imgSprite = Spr(title);
+        return item;
     }
 
-    static Item BuildItem(GameObject prefabs, string name, int prefId, int cost)
+    static Machine.Recipe Recipe(EveryItem dish, EveryItem ingredient, int quantity, float time, int level)
     {
-        var go = Box(name, prefabs, Vector3.zero, new Vector3(4, 3, 4));
-        var item = go.Add<Item>();
-        item.title = name; item.prefId = prefId; item.cost = cost; item.imgSprite = Spr(name);
-        return item;
+        return new Machine.Recipe { Name = dish.ToString(), item = dish, DishSprite = Spr(dish.ToString()), Detail = Spr(dish + "Detail"), DishSprite_Pick = Spr(dish + "Bag"), Time = time, leveltounlock = level,
+            ingredients = new[] { new Machine.Ingredients { ingredientsprite = Spr(ingredient.ToString()), item = ingredient, catagory = Catagory.Crops, quantity = quantity } } };
     }
 }

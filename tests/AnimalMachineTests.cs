@@ -106,8 +106,8 @@ public class AnimalMachineTests
         Assert.Equal(2, Store.getQuantity(EveryItem.Wheat));
     }
 
-    // C3: the build menu lists and spawns items; a machine moves to a free plot with Done, a taken
-    // plot refuses it, and Cancel puts it back; the plot flags are saved.
+    // C3: the build menu lists and spawns machines that open their view on a tap; a machine moves to
+    // a free plot with Done, a taken plot refuses it, and Cancel puts it back; the plot flags are saved.
     [Fact]
     public void BuildMenuSpawnsAndMachinesMoveBetweenPlots()
     {
@@ -118,6 +118,10 @@ public class AnimalMachineTests
         host.Run("tap BuildMenu/Buildings/Icon(Clone)");
         Assert.Equal(new Vector3(0, 0.02f, -36), GameObject.Find("Well(Clone)").transform.position);
         host.Run("tap BuildMenu/CloseMenu");
+        host.Run("tap Well(Clone)");
+        Assert.True(GameManager.instance.Machine_canvas.enabled);
+        Assert.EndsWith("/2</color> Sugarcane", Game.Text("MachineCanvas/Ingredients/Ingredient0/Count"));
+        host.Run("tap Close");
         Game.Buy(host, "Machines", "FlourMill");
         host.Run("wait 2");
 

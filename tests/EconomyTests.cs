@@ -74,7 +74,7 @@ public class EconomyTests
     }
 
     // D1: the barn opens with counts; a discard is kept after a restart; expansion costs coins and
-    // locks at the top; the storage variant discards by name.
+    // locks at the top.
     [Fact]
     public void BarnDiscardsAndExpands()
     {
@@ -88,9 +88,7 @@ public class EconomyTests
         host.Run("tap StoreCanvas/Expand");
         Assert.Equal(1000, Store._store.coins);
         Assert.Equal("20/150", Game.Text("StoreCanvas/Capacity/Text"));
-        host.Run("tap StorePanel/Discards/Corn");
-        host.Run("wait 1");
-        Assert.Equal(0, Store.file.Load("Corn"));
+        Assert.Null(Game.Find("StorePanel"));
         Game.Start(folder);
         Assert.Equal(0, Store.getQuantity(EveryItem.Sugarcane));
         Assert.Equal(1, Store._store.storelevel);
@@ -186,10 +184,13 @@ public class EconomyTests
         Assert.Contains("Dont have enough coins", Game.Output.ToString());
         Store._store.coins = 1000;
         Game.Buy(host, "Fruits", "AppleTrees");
-        host.Run("tap Gameplay/CancelPlacing");
+        Assert.False(Gm._Gameplay.enabled);
+        Assert.True(host.Run("tap Placing/CancelPlacing"));
+        Assert.True(Gm._Gameplay.enabled);
         host.Run("tap Orchard2");
+        host.Run("wait 1");
         Assert.False(Game.Get<Fruits>("Orchard2").bought);
-        host.Run("tap Gameplay/CancelPlacing");
+        Assert.Equal(1000, Store._store.coins);
         Store._store.coins = 1000;
         Game.Buy(host, "Machines", "FlourMill");
         host.Run("tap Gameplay/ShopBtn");

@@ -61,15 +61,19 @@ public class FieldTests
         Assert.Equal(8, Stock(EveryItem.Carrot));
     }
 
-    // B2: a crop field seeded by the slide-to-seed slider, harvested by the harvester, picked.
+    // B2: a crop field seeded by the slide-to-seed slider, shown only while the bought field waits
+    // for seed, harvested by the harvester, picked.
     [Fact]
     public void CropFieldIsSeededBySliderHarvestedAndPicked()
     {
+        const string slider = "Crops/SignBoard/SeedSlider/Slider";
+        Assert.False(Game.Start(Game.NewFolder(true)).Run("slide " + slider + " 1"));
         var host = Bought("Crops", "WheatField", "Crops");
         host.Run("tap Crops");
-        host.Run("slide Crops/SeedSlider/Slider 1");
+        host.Run("slide " + slider + " 1");
         var crops = Game.Get<Crops>("Crops");
         Assert.True(crops.growing);
+        Assert.False(Game.Find(slider).activeInHierarchy);
         host.Run("tap Interaction/Time/Skip");
         host.Run("wait 2");
         host.Run("tap Crops");

@@ -6,7 +6,8 @@ using Xunit;
 
 public class StartTests
 {
-    // A1: the loading scene fills its bar and then switches to the farm.
+    // A1: the loading scene fills its bar and then switches to the farm; its button loads the farm
+    // at once, and only once.
     [Fact]
     public void LoadingFillsItsBarThenSwitchesToTheFarm()
     {
@@ -19,6 +20,15 @@ public class StartTests
         host.Run("wait 6");
         Assert.Equal(FarmScene.Farm, Engine.ActiveScene);
         Assert.NotNull(GameObject.Find("GameManager"));
+
+        host = new Host(Game.NewFolder(true), output);
+        host.Run("wait 0.5");
+        host.Run("tap LoadingCanvas/Play");
+        host.Run("wait 2");
+        Assert.Equal(FarmScene.Farm, Engine.ActiveScene);
+        var gm = GameManager.instance;
+        host.Run("wait 10");
+        Assert.Same(gm, GameManager.instance);
     }
 
     // A2: a new game starts with buttons hidden, panels closed and vehicles away, saves its
