@@ -138,6 +138,7 @@ public class Crops : MonoBehaviour, IPointerClickHandler
                 if (growing)
                 {
                     SignBoard.SetActive(false);
+                    CreateCrops();
                     Grow();
                 }
                 else if (ripe)

@@ -26,7 +26,8 @@ public class LandItem : MonoBehaviour
     public GameObject Skiptext;
 
     /// <summary>
-    /// Takes this plot's entry from the land file, then its saved flag where one exists.
+    /// Takes this plot's entry from the land file, then its saved flag and item where they exist; a
+    /// taken plot puts the scene's item with its prefabId onto itself, turned by yRot.
     /// </summary>
     void Start()
     {
@@ -38,15 +39,30 @@ public class LandItem : MonoBehaviour
         {
             flag = file.LoadBool("MachinesGrid" + id + "bought");
         }
+        if (ES2.Exists("storeitems.txt?tag=MachinesGrid" + id + "prefabId"))
+        {
+            prefabId = file.Load("MachinesGrid" + id + "prefabId");
+        }
+        foreach (Item item in FindObjectsOfType<Item>())
+        {
+            if (flag && item.prefId == prefabId)
+            {
+                updateLandChange(item.gameObject);
+                item.transform.eulerAngles = new Vector3(0, yRot, 0);
+            }
+        }
     }
 
     /// <summary>
-    /// Places the edited machine on this plot and marks the plot taken; the mirror of Item.on_Yes.
+    /// Places the edited machine on this plot and marks the plot taken with that item's prefId; the
+    /// mirror of Item.on_Yes.
     /// </summary>
     public void updateLandChange(GameObject item)
     {
         item.transform.position = new Vector3(transform.position.x, item.transform.position.y, transform.position.z);
         flag = true;
+        prefabId = item.GetComponent<Item>().prefId;
         file.SaveBool("MachinesGrid" + id + "bought", true);
+        file.Save("MachinesGrid" + id + "prefabId", prefabId);
     }
 }

@@ -401,11 +401,11 @@ public class Store : MonoBehaviour, IPointerClickHandler
 
     public void store_expansion()
     {
-        // storelevel indexes expansion_cost, so expansion_cost needs at least as many entries as
-        // expansion. The cost charged is the entry at the current level.
-        if (_store.storelevel < _store.expansion.Length && _store.coins >= _store.expansion_cost[_store.storelevel])
+        // The cost charged is the next level's entry, the price Storelevel shows on the button, so
+        // expansion_cost needs at least as many entries as expansion.
+        if (_store.storelevel + 1 < _store.expansion.Length && _store.coins >= _store.expansion_cost[_store.storelevel + 1])
         {
-            addMoney(-_store.expansion_cost[_store.storelevel]);
+            addMoney(-_store.expansion_cost[_store.storelevel + 1]);
             _store.storelevel++;
             file.Save("storelevel", _store.storelevel);
             Storelevel(_store.storelevel);

@@ -395,9 +395,9 @@ public class StoreOptimized : MonoBehaviour ,IPointerClickHandler
     /// </summary>
     public void store_expansion()
     {
-        if (_store.storelevel < _store.expansion.Length && _store.coins >= _store.expansion_cost[_store.storelevel])
+        if (_store.storelevel + 1 < _store.expansion.Length && _store.coins >= _store.expansion_cost[_store.storelevel + 1])
         {
-            addMoney(-_store.expansion_cost[_store.storelevel]);
+            addMoney(-_store.expansion_cost[_store.storelevel + 1]);
             _store.storelevel++;
             file.Save("storelevel", _store.storelevel);
             Storelevel(_store.storelevel);

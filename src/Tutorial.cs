@@ -49,8 +49,15 @@ public class Tutorial : MonoBehaviour
             case 5: GetComponent<FarmOrderTutorial>().GO_TO_BoardPosition(EveryItem.Milk.ToString()); break;
             case 6: GetComponent<DecorationTutorial>().ShopPointing(); break;
             default:
-                // Past the last step the tutorial ends for good.
+                // Past the last step the tutorial ends for good, leaving the game as after any step:
+                // the speech closed and the shop button and tabs that the last step locked enabled.
                 PlayerPrefs.SetInt("tutorial", 11);
+                Close();
+                gm.GetComponent<Player>().Shop.GetComponent<Button>().enabled = true;
+                for (int i = 0; i < shop.tabButtons.Length; i++)
+                {
+                    shop.tabButtons[i].GetComponent<Button>().enabled = true;
+                }
                 Destroy(GetComponent<FruitTutorial>());
                 Destroy(GetComponent<FarmOrderTutorial>());
                 Destroy(GetComponent<MachineTutorial>());

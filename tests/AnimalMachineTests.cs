@@ -107,11 +107,13 @@ public class AnimalMachineTests
     }
 
     // C3: the build menu lists and spawns machines that open their view on a tap; a machine moves to
-    // a free plot with Done, a taken plot refuses it, and Cancel puts it back; the plot flags are saved.
+    // a free plot with Done, a taken plot refuses it, it stands there after a restart, and Cancel
+    // puts it back; the plot flags are saved.
     [Fact]
     public void BuildMenuSpawnsAndMachinesMoveBetweenPlots()
     {
-        var host = Game.Start(Game.NewFolder(true));
+        var folder = Game.NewFolder(true);
+        var host = Game.Start(folder);
         host.Run("tap Gameplay/BuildBtn");
         Assert.Equal("Free", Game.Text("BuildMenu/Buildings/Icon(Clone)/Text"));
         Assert.Equal("250", Game.Text("BuildMenu/Services/Icon(Clone)/Text"));
@@ -139,6 +141,9 @@ public class AnimalMachineTests
         Assert.False(file.LoadBool("MachinesGrid1bought"));
         Assert.True(file.LoadBool("MachinesGrid2bought"));
 
+        host = Game.Start(folder);
+        mill = Game.Find("GridVeiw/Mill/Machine").transform;
+        Assert.Equal(25, mill.position.x, 1);
         host.Run("tap GridVeiw/Mill/MoveCanvas/Move");
         host.Run("wait 1");
         host.Run("drag GridVeiw/Mill/Machine GridVeiw/MachineGrid1");

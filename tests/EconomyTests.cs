@@ -73,8 +73,8 @@ public class EconomyTests
         Assert.Equal(-150, plow.anchoredPosition.y, 1);
     }
 
-    // D1: the barn opens with counts; a discard is kept after a restart; expansion costs coins and
-    // locks at the top.
+    // D1: the barn opens with counts; a discard is kept after a restart; expansion charges the price
+    // its button shows, at each level, and locks at the top.
     [Fact]
     public void BarnDiscardsAndExpands()
     {
@@ -85,13 +85,20 @@ public class EconomyTests
         Assert.True(Gm.storecanvas.enabled);
         Assert.Equal("25/100", Game.Text("StoreCanvas/Capacity/Text"));
         host.Run("tap StoreCanvas/Items/Sugarcane/Discard");
-        host.Run("tap StoreCanvas/Expand");
-        Assert.Equal(1000, Store._store.coins);
-        Assert.Equal("20/150", Game.Text("StoreCanvas/Capacity/Text"));
+        Store._store.coins = 5000;
+        for (int level = 1; level <= 2; level++)
+        {
+            int price = int.Parse(Game.Text("StoreCanvas/Expand/Price/Amount").Replace(",", ""));
+            int coins = Store._store.coins;
+            host.Run("tap StoreCanvas/Expand");
+            Assert.Equal(coins - price, Store._store.coins);
+        }
+        Assert.Equal(2000, Store._store.coins);
+        Assert.Equal("20/200", Game.Text("StoreCanvas/Capacity/Text"));
         Assert.Null(Game.Find("StorePanel"));
         Game.Start(folder);
         Assert.Equal(0, Store.getQuantity(EveryItem.Sugarcane));
-        Assert.Equal(1, Store._store.storelevel);
+        Assert.Equal(2, Store._store.storelevel);
     }
 
     [Fact]

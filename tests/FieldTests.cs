@@ -62,7 +62,7 @@ public class FieldTests
     }
 
     // B2: a crop field seeded by the slide-to-seed slider, shown only while the bought field waits
-    // for seed, harvested by the harvester, picked.
+    // for seed, grown across a restart, harvested by the harvester, picked.
     [Fact]
     public void CropFieldIsSeededBySliderHarvestedAndPicked()
     {
@@ -74,6 +74,8 @@ public class FieldTests
         var crops = Game.Get<Crops>("Crops");
         Assert.True(crops.growing);
         Assert.False(Game.Find(slider).activeInHierarchy);
+        host = Game.Start(Application.persistentDataPath);
+        host.Run("tap Crops");
         host.Run("tap Interaction/Time/Skip");
         host.Run("wait 2");
         host.Run("tap Crops");
@@ -83,7 +85,8 @@ public class FieldTests
         Assert.Contains("Harvesting Completed", Game.Output.ToString());
         host.Run("wait 5");
         Assert.Contains("+10 Wheat", Game.Output.ToString());
-        Assert.Equal(20, Stock(EveryItem.Wheat));
+        // A first run saves a count of zero for every item, so the restarted store held no wheat.
+        Assert.Equal(10, Stock(EveryItem.Wheat));
     }
 
     // B3: an orchard watered by spraying its tree bases, skipped and picked.

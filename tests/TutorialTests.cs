@@ -14,7 +14,8 @@ public class TutorialTests
         host.Run("wait 2");
     }
 
-    // E1: a new game plays the tutorial through its seven steps to the finished mark.
+    // E1: a new game plays the tutorial through its seven steps to the finished mark, which closes
+    // the speech and leaves the shop working.
     [Fact]
     public void NewGamePlaysTheWholeTutorial()
     {
@@ -39,6 +40,10 @@ public class TutorialTests
         Assert.Equal(11, PlayerPrefs.GetInt("tutorial"));
         Assert.Null(GameManager.instance.GetComponent<FruitTutorial>());
         Assert.Equal(5, GameManager.instance.GetComponent<Player>()._player.currentlevel);
+        Assert.False(Game.Find("Tutorial/Character").activeSelf);
+        host.Run("tap Gameplay/ShopBtn");
+        host.Run("tap Shop/Tabs/Animals");
+        Assert.True(GameManager.instance.Shop.enabled && Game.Find("Shop/Content/Animals").activeSelf);
     }
 
     [Fact]
