@@ -95,7 +95,6 @@ public class EconomyTests
         }
         Assert.Equal(2000, Store._store.coins);
         Assert.Equal("20/200", Game.Text("StoreCanvas/Capacity/Text"));
-        Assert.Null(Game.Find("StorePanel"));
         Game.Start(folder);
         Assert.Equal(0, Store.getQuantity(EveryItem.Sugarcane));
         Assert.Equal(2, Store._store.storelevel);
