@@ -104,7 +104,7 @@ public class Host
     void Show(GameObject under)
     {
         if (under != null && !(under.transform is RectTransform))
-            output.WriteLine(Engine.PathOf(under) + ": " + (under.activeInHierarchy ? "at " + under.transform.position : "hidden"));
+            output.WriteLine(Engine.PathOf(under) + ": " + (under.activeInHierarchy ? "at " + under.transform.position + ", scale " + under.transform.localScale : "hidden"));
         foreach (var c in UnityEngine.Object.FindObjectsOfType<Canvas>())
             if (c.enabled && Visible(c.gameObject) && c.transform.parent == null && (under == null || c.transform.IsChildOf(under.transform)))
                 output.WriteLine("[" + c.name + "]");

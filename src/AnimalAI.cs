@@ -215,8 +215,9 @@ public class AnimalAI : MonoBehaviour
 
     private void Update()
     {
-        // The arrival threshold matches stoppingDistance.
-        if (agent.remainingDistance <= distance_)
+        // The arrival threshold matches stoppingDistance. While a new path is pending the distance
+        // is still the old one's, so arrival waits for the path.
+        if (!agent.pathPending && agent.remainingDistance <= distance_)
         {
             agent.GetComponent<Rigidbody>().velocity = zero;
             // Update turns itself off before acting, so each arrival is handled only once.

@@ -645,13 +645,20 @@ public class Crops : MonoBehaviour, IPointerClickHandler
 
     public void Animate()
     {
+        // The first shake of a round to finish starts the next round, once, so each round shakes
+        // every crop once.
+        bool restarted = false;
         for (int i = 0; i < totalcrops; i++)
         {
             if (crops[i])
             {
                 crops[i].transform.DOShakeRotation(0.5f, new Vector3(0f, 0f, 1f), 10, 1f).OnComplete(() =>
                 {
-                    Animate();
+                    if (!restarted)
+                    {
+                        restarted = true;
+                        Animate();
+                    }
                 });
             }
         }
@@ -690,6 +697,7 @@ public class Crops : MonoBehaviour, IPointerClickHandler
         Cropss.SetActive(true);
 
         basket = Instantiate(gm.basket);        
+        basket.transform.localScale = zero;
 
         crop.Name = shop.crops[shop.pressedbtn].Name;
         file.SaveBool(crop.Name.ToString() + id, false);

@@ -56,14 +56,14 @@ public class FPSCounter : MonoBehaviour
     public void AverageFps()
     {
         this.avg = this.total / (float)this.counter;
-        // Above 30 gives level 0 (high). Between 20 and 30 gives 1. An average of exactly 30, 20
-        // or below gives 2 (low).
+        // Above 30 gives level 0 (high). Above 20 up to 30 gives 1. An average of 20 or below
+        // gives 2 (low).
         if (this.avg > 30f)
         {
             this.setting._QualitySettings(0);
             this.gamemanager.ShowMessage("Settings: High Quality Graphics", Color.green);
         }
-        else if (this.avg < 30f && this.avg > 20f)
+        else if (this.avg <= 30f && this.avg > 20f)
         {
             this.setting._QualitySettings(1);
             this.gamemanager.ShowMessage("Settings: Meduim Quality Graphics", Color.blue);

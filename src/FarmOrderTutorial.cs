@@ -113,12 +113,12 @@ public class FarmOrderTutorial : MonoBehaviour
     }
     public void Farmorders_Is_Touched()
     {
+        // Clears touch first so a finger held on the board, or a later tap, starts no second shake.
+        touch = false;
         tutorial.Character.SetActive(false);
         arrow.SetActive(false);
         ShortcutExtensions.DOShakeScale(Board.transform, 0.3f, 0.3f, 5, 90).OnComplete(() =>
         {
-            // Clears touch first so the shake callback cannot run twice from later taps.
-            touch = false;
             gm.farmOrders();
             ShortcutExtensions.DOScale(Board.transform, new Vector3(1.18f, 1.18f, 1.18f), 0.1f);
             // getSlotNo must return a valid index, since it is used to index Slots directly.

@@ -491,6 +491,8 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
         {
             this.Slots[j].GetComponent<Button>().interactable = true;
         }
+        // Slots that are waiting after a discard, or short of stock, are locked again.
+        this.checkOrders();
         yield break;
     }
 

@@ -10,8 +10,9 @@ public class Floating : MonoBehaviour
         rb = collision.rigidbody;
         if (rb)
         {
-            // ForceMode.Acceleration makes the push independent of the body's mass.
-            rb.AddForceAtPosition(collision.transform.up * force, collision.transform.up, ForceMode.Acceleration);
+            // ForceMode.Acceleration makes the push independent of the body's mass; applied at the
+            // body's own position, it lifts evenly without turning it.
+            rb.AddForceAtPosition(collision.transform.up * force, collision.transform.position, ForceMode.Acceleration);
         }
     }
 

@@ -627,6 +627,7 @@ public class Fruits : MonoBehaviour, IPointerClickHandler
         file.Save("Fruits" + id + "Index", shop.pressedbtn);
         fruit.fruitColor = shop.fruits[shop.pressedbtn].fruitColor;
         basket = Instantiate(gm.basket);
+        basket.transform.localScale = zero;
         for (int i = 0; i < fruits.Length; i++)
         {
             for (int j = 0; j < fruits[i].transform.childCount; j++)

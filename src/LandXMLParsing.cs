@@ -62,6 +62,7 @@ public class LandXMLParsing : MonoBehaviour {
             landStruct.id = int.Parse(node.GetAttribute("id"));
             if (landStruct.id == id)
             {
+                land.id = id;
                 land.prefabId = int.Parse(node.GetAttribute("prefabId"));
                 // Only the exact text "True" counts as true; any other text, including "true",
                 // reads as false.
@@ -77,7 +78,8 @@ public class LandXMLParsing : MonoBehaviour {
    
     public void createLandItem(LandItem land)
     {
-        ES2.Save(land.id, "landData.txt?tag=id");
+        // Each land item has its own tag, so saving one keeps the others.
+        ES2.Save(land.id, "landData.txt?tag=id" + land.id);
         
         Debug.Log("saving new item " + land.id);
     }

@@ -49,6 +49,10 @@ public class Loading : MonoBehaviour
     {
         Time.timeScale = 1;
         load.fillAmount = 0;
-        async = SceneManager.LoadSceneAsync(level);
+        // Start's load holds its switch until the bar is full, and a second load would wait behind
+        // it, so the held one is let through; another level loads after it.
+        async.allowSceneActivation = true;
+        if (level != this.level)
+            async = SceneManager.LoadSceneAsync(level);
     }
 }

@@ -440,12 +440,12 @@ public class Machine : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing if the selected recipe is level-locked or any ingredient is short; otherwise
-    /// ingredients are consumed before the state is saved.
+    /// Does nothing if the station is already cooking, the selected recipe is level-locked or any
+    /// ingredient is short; otherwise ingredients are consumed before the state is saved.
     /// </summary>
     public void bakeRecipe()
     {
-        if (recipeLock)
+        if (recipeLock || cooking)
         {
             return;
         }

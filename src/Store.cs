@@ -77,10 +77,10 @@ public class Store : MonoBehaviour, IPointerClickHandler
                 file.Save(_store.EveryItem[j].name, 0);
             }
 
-            // Runs before Storelevel(0), so the bar text shows the count against the slider's old
-            // maxValue until Storelevel rewrites it.
-            update_capacity();
+            // Storelevel(0) sets maxValue first, so the count is not clamped to the slider's old
+            // maxValue.
             Storelevel(0);
+            update_capacity();
             // This key is what sends later runs down the load branch above.
             PlayerPrefs.SetInt("Store", 1);
             if (gm.testing)
@@ -169,9 +169,9 @@ public class Store : MonoBehaviour, IPointerClickHandler
         // m keeps the balance from before the change.
         m = _store.coins;
         _store.coins += money;
-      // The tween counts the local money from the amount added up to the new total. For example,
-      // with 100 coins and money 50, the label runs 50 to 150 over 0.5 s.
-      DOTween.To(() => money, x => money = x, _store.coins, 0.5f).OnUpdate(()=> {
+      // The tween counts the local money from the old balance in m up to the new total. For
+      // example, with 100 coins and money 50, the label runs 100 to 150 over 0.5 s.
+      DOTween.To(() => m, x => money = x, _store.coins, 0.5f).OnUpdate(()=> {
           Coins.transform.GetChild(0).GetComponent<Text>().text = money.ToString();
       });
         file.Save("coins", _store.coins);
@@ -437,10 +437,9 @@ public class Store : MonoBehaviour, IPointerClickHandler
         {
             _store.Capacity = _store.expansion[level];
 
-                price = _store.expansion_cost[level + 1].ToString();
-                // Puts a comma after the first digit. For example, 12000 becomes "1,2000", so the
-                // grouping is right only for four-digit costs.
-                price = price[0] + "," + price.Substring(1);
+                // Groups the digits in threes. For example, 12000 becomes "12,000" and 500 stays
+                // "500".
+                price = _store.expansion_cost[level + 1].ToString("#,0", System.Globalization.CultureInfo.InvariantCulture);
                 Amount.GetComponent<Text>().text = price;
                 Capacity.GetComponent<Text>().text = "Expansion Store to " + _store.expansion[level + 1] + "!";
             

@@ -68,10 +68,10 @@ public class StoreOptimized : MonoBehaviour ,IPointerClickHandler
         }else
         {
 
-            // Runs before Storelevel(0) sets maxValue, so the bar text first shows the slider's
-            // old maximum.
-            update_capacity();
+            // Storelevel(0) sets maxValue first, so the total is not clamped to the slider's old
+            // maximum.
             Storelevel(0);
+            update_capacity();
             PlayerPrefs.SetInt("Store", 1);
             if (gm.testing)
             {
@@ -169,8 +169,8 @@ public class StoreOptimized : MonoBehaviour ,IPointerClickHandler
     {
         m = _store.coins;
         _store.coins += money;
-        // The label counts from the amount added up to the new total, as in Store.
-        DOTween.To(() => money, x => money = x, _store.coins, 0.5f).OnUpdate(() => {
+        // The label counts from the old balance up to the new total, as in Store.
+        DOTween.To(() => m, x => money = x, _store.coins, 0.5f).OnUpdate(() => {
             Coins.transform.GetChild(0).GetComponent<Text>().text = money.ToString();
         });
         file.Save("coins", _store.coins);

@@ -23,10 +23,10 @@ public class Storeitems : MonoBehaviour
         settings.saveLocation = ES2Settings.SaveLocation.File;
         string tag = "storeitems.txt?tag=" + name;
 
-        // The existence check uses the File settings while the save call uses default settings.
+        // The existence check and the save both use the File settings, as every load does.
         if (!ES2.Exists(tag,settings))
         {
-            ES2.Save(quantity, tag);
+            ES2.Save(quantity, tag, settings);
         }
        
     }
@@ -50,7 +50,7 @@ public class Storeitems : MonoBehaviour
     public void SaveArray(string item, int[] array)
     {
         string tag = "storeitems.txt?tag=" + item;
-        ES2.Save(array, tag);
+        ES2.Save(array, tag, settings);
     }
 
     /// <summary>
@@ -59,7 +59,7 @@ public class Storeitems : MonoBehaviour
     public void Save(string item, int itemquantity)
     {
         string tag = "storeitems.txt?tag=" + item;
-        ES2.Save(itemquantity, tag);
+        ES2.Save(itemquantity, tag, settings);
 
     }
 
@@ -71,13 +71,13 @@ public class Storeitems : MonoBehaviour
     public void SaveBool(string item, bool state)
     {
         string tag = "storeitems.txt?tag=" + item;
-        ES2.Save(state, tag);
+        ES2.Save(state, tag, settings);
     }
 
     public void SaveString(string item, string st)
     {
         string tag = "storeitems.txt?tag=" + item;
-        ES2.Save(st, tag);
+        ES2.Save(st, tag, settings);
     }
 
     public string LoadString(string item)

@@ -588,9 +588,9 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
             {
                 Invoke("VegetablesGrowing", 1);
                 per=(float)time/(float)vegetable.TimeToGrow;
-         		// Scale grows linearly with time used: for example scale 1 with half the time left
-         		// gives 0.5. Once ripe it settles at vegetable.scale.
-         		tempscale=1-(vegetable.scale*per);
+         		// Scale grows linearly with time used up to vegetable.scale: for example scale 0.1
+         		// with half the time left gives 0.05. Once ripe it settles at vegetable.scale.
+         		tempscale=vegetable.scale-(vegetable.scale*per);
                 Grow(tempscale, 1);
             }
             if(timetoshow<=0&&showtime)
@@ -614,7 +614,7 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
         // while the app is away, so the count would fall behind.
         time = (float)savetime.Add(savespan).Subtract(DateTime.Now).TotalSeconds;
         per=(float)time/(float)vegetable.TimeToGrow;
-        tempscale=1-(vegetable.scale*per);
+        tempscale=vegetable.scale-(vegetable.scale*per);
         Grow(tempscale, 0.25f);
     }
     private void OnApplicationFocus(bool hasFocus) 
@@ -670,6 +670,7 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
         }
         obj.SetActive(true);
         basket=Instantiate(gm.basket);
+        basket.transform.localScale=zero;
         vegetable.Name=shop.vegetables[shop.pressedbtn].Name;
         vegetable.item=shop.vegetables[shop.pressedbtn].item;
 		file.SaveBool(vegetable.Name+id,false);

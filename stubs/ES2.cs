@@ -58,6 +58,7 @@ public static class ES2
         Open(file)[tag] = Text(value);
         dirty.Add(file);
     }
+    public static void Save<T>(T value, string path, ES2Settings settings) { Save(value, path); }
     public static bool Exists(string path) { return Exists(path, null); }
     public static bool Exists(string path, ES2Settings settings)
     {

@@ -60,6 +60,7 @@ namespace StandIn
             Clear();
             Time.Reset();
             Input.Reset();
+            UnityEngine.SceneManagement.SceneManager.Reset();
             frame = 0;
             Application.persistentDataPath = System.IO.Path.GetFullPath(saveFolder);
             System.IO.Directory.CreateDirectory(Application.persistentDataPath);

@@ -66,7 +66,8 @@ public class AnimalMachineTests
         Assert.False(Game.Find("HenPen/Hen1").activeSelf);
     }
 
-    // C2: the mill turns wheat dragged onto it into flour, skipped and collected.
+    // C2: the mill turns wheat dragged onto it into flour, once while it cooks, skipped and
+    // collected.
     [Fact]
     public void MillCooksFlourFromWheat()
     {
@@ -76,6 +77,7 @@ public class AnimalMachineTests
         Assert.True(GameManager.instance.Machine_canvas.enabled);
         host.Run("drag MachineCanvas/Ingredients MachineCanvas/MachineCenter");
         Assert.True(mill.cooking);
+        host.Run("drag MachineCanvas/Ingredients MachineCanvas/MachineCenter");
         Assert.Equal(7, Store.getQuantity(EveryItem.Wheat));
         host.Run("wait 2");
         host.Run("tap Interaction/Time/Skip");

@@ -116,8 +116,9 @@ public class EconomyTests
         Assert.Equal(300, (int)Store.Capacitybar.GetComponent<Slider>().maxValue);
     }
 
-    // D2: an order is completed with stock and refilled; a short one cannot be tapped; a discarded
-    // slot waits 300 s, also across a restart, then takes a new order.
+    // D2: an order is completed with stock and refilled; a short one cannot be tapped, nor a
+    // discarded one once the slots unlock after the sale; it waits 300 s, also across a restart,
+    // then takes a new order.
     [Fact]
     public void OrdersCompleteDiscardAndRefill()
     {
@@ -131,13 +132,14 @@ public class EconomyTests
         int coins = int.Parse(Game.Text("Orders/Scroll/Content/Slot0/Info/Coin/Value"));
         int stars = int.Parse(Game.Text("Orders/Scroll/Content/Slot0/Info/Star/Value"));
         Assert.False(orders.Slots[3].GetComponent<Button>().interactable);
+        host.Run("tap Orders/Scroll/Content/Slot2/Delete");
         host.Run("tap Orders/Scroll/Content/Slot0");
         host.Run("wait 3");
         Assert.Equal(10 - need, Store.getQuantity(EveryItem.Wheat));
         Assert.Equal(1500 + coins, Store._store.coins);
         Assert.Equal(stars, Player._player.currentStars);
         Assert.True(orders.SlotOrderPlaced(0));
-        host.Run("tap Orders/Scroll/Content/Slot2/Delete");
+        Assert.False(orders.Slots[2].GetComponent<Button>().interactable || orders.Slots[3].GetComponent<Button>().interactable);
         host.Run("wait 10");
         Assert.True(orders.timertext[2].start);
         host = Game.Start(folder);

@@ -36,7 +36,8 @@ public class FieldTests
     }
     static int Stock(EveryItem item) { return GameManager.instance.store.getQuantity(item); }
 
-    // B1: a locked field shows the lock; bought, plowed, seeded, skipped and picked into storage.
+    // B1: a locked field shows the lock; bought, plowed, seeded, grown toward its shop scale,
+    // skipped and picked into storage.
     [Fact]
     public void VegetableFieldIsBoughtPlowedSeededAndPicked()
     {
@@ -53,6 +54,9 @@ public class FieldTests
         host.Run("tap Vegetable");
         host.Run("tap Interaction/Seed");
         Assert.True(veg.growing);
+        host.Run("wait 30");
+        Assert.InRange(Game.Find("Vegetable/CarrotPlants/Carrot").transform.localScale.x, 0.01f, 0.1f);
+        host.Run("tap Vegetable");
         host.Run("tap Interaction/Time/Skip");
         host.Run("wait 2");
         host.Run("tap Vegetable");

@@ -59,7 +59,7 @@ public class RestTests
     }
 
     // F2: plots take their entry from the land file (a copy in the save folder wins), then their
-    // saved flag; unknown ids give the default; createLandItem saves the id.
+    // saved flag; unknown ids give the default; createLandItem saves each id.
     [Fact]
     public void PlotsReadTheLandFileAndTheirSavedFlags()
     {
@@ -71,9 +71,12 @@ public class RestTests
         Assert.False(Game.Get<LandItem>("GridVeiw/MachineGrid2").flag);
         var unknown = parser.readLandItem(9);
         Assert.True(unknown.prefabId == 0 && !unknown.flag && unknown.yRot == 0);
+        parser.createLandItem(Game.Get<LandItem>("GridVeiw/MachineGrid1"));
         parser.createLandItem(plot3);
         host.Run("wait 0.1");
-        Assert.Contains("id\t3", System.IO.File.ReadAllText(Path.Combine(folder, "landData.txt")));
+        var landData = System.IO.File.ReadAllText(Path.Combine(folder, "landData.txt"));
+        Assert.Contains("id1\t1", landData);
+        Assert.Contains("id3\t3", landData);
 
         foreach (var c in new[] { "tap Gameplay/ShopBtn", "tap Shop/Tabs/Machines", "tap Shop/Content/Machines/FlourMill", "wait 2",
             "tap GridVeiw/Mill/MoveCanvas/Move", "wait 1", "drag GridVeiw/Mill/Machine GridVeiw/MachineGrid2", "wait 1", "tap DragMachine/EditButtons/Done", "wait 1" })
