@@ -351,7 +351,7 @@ public class Animals : MonoBehaviour, IPointerClickHandler
     {
         if (bought)
             return;
-        outline = Instantiate(gm.MachineOutline, transform.position, Quaternion.identity) as GameObject;
+        outline = Instantiate(gm.MachineOutline, transform.position, Quaternion.identity);
         outline.transform.parent = transform;
         outline.transform.localEulerAngles = new Vector3(90, 0, 0);
         outline.transform.localPosition = new Vector3(0, 0, -0.001f);

@@ -454,7 +454,7 @@ public class Crops : MonoBehaviour, IPointerClickHandler
             limit = 0;
         }
 
-        gm.Percentage((float)count /  (float)crops.Length);
+        gm.Percentage((float)count /  crops.Length);
 
         if (cropsleft <= limit)
         {

@@ -45,17 +45,17 @@ public class FPSCounter : MonoBehaviour
         if (Time.realtimeSinceStartup > this.m_FpsNextPeriod)
         {
             // Frames counted over half a second doubled. For example, 28 frames gives 56 fps.
-            this.m_CurrentFps = (int)((float)this.m_FpsAccumulator / 0.5f);
+            this.m_CurrentFps = (int)(this.m_FpsAccumulator / 0.5f);
             this.m_FpsAccumulator = 0;
             this.m_FpsNextPeriod += 0.5f;
-            this.total += (float)this.m_CurrentFps;
+            this.total += this.m_CurrentFps;
             this.counter++;
         }
     }
 
     public void AverageFps()
     {
-        this.avg = this.total / (float)this.counter;
+        this.avg = this.total / this.counter;
         // Above 30 gives level 0 (high). Above 20 up to 30 gives 1. An average of 20 or below
         // gives 2 (low).
         if (this.avg > 30f)

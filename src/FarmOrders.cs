@@ -312,7 +312,7 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
                 // Counts the loaded timer down by frame time. The real-clock value is recomputed
                 // on focus in OnApplicationFocus.
                 this.timertext[i].time -= Time.deltaTime;
-                TimeSpan timeSpan = TimeSpan.FromSeconds((double)this.timertext[i].time);
+                TimeSpan timeSpan = TimeSpan.FromSeconds(this.timertext[i].time);
                 // Minutes are shown only while at least one full minute remains. For example, 125
                 // s shows "IN 2m 5s" and 45 s shows "IN 45s".
                 if (timeSpan.Minutes > 0)

@@ -401,7 +401,7 @@ public class Fruits : MonoBehaviour, IPointerClickHandler
     }
     IEnumerator DestroyLeaves()
     {
-        leave = (GameObject)Instantiate(Leaves, Vector3.zero, Quaternion.identity);
+        leave = Instantiate(Leaves, Vector3.zero, Quaternion.identity);
         leave.transform.parent = transform;
         leave.transform.localEulerAngles = new Vector3(180, 0, 0);
         leave.transform.position = new Vector3(fruit.FruitPlane.transform.position.x - 3f, fruit.FruitPlane.transform.position.y + 8f, fruit.FruitPlane.transform.position.z + 3f);
@@ -465,7 +465,7 @@ public class Fruits : MonoBehaviour, IPointerClickHandler
         {
             for (float j = 0.45f; j >= -0.45f; j -= 0.1f)
             {
-                GameObject g = (GameObject)Instantiate(Quad, new Vector3(i, j, -0.001f), Quaternion.identity);
+                GameObject g = Instantiate(Quad, new Vector3(i, j, -0.001f), Quaternion.identity);
                 g.gameObject.tag = "Fruit";
                 g.transform.parent = WatringQuadParent.transform;
                 g.transform.localScale = new Vector3(0.1f, 0.1f);

@@ -34,7 +34,7 @@ public class ItemEdit : MonoBehaviour
 
       // Touches in the bottom band are ignored; its height scales with aspect ratio, so 1920x1080
       // gives about 295 pixels.
-      float feetScreenHeight = (float)Screen.height / (float)Screen.width * 166f;
+      float feetScreenHeight = (float)Screen.height / Screen.width * 166f;
       if (Input.touchCount > 0)
       {
           if(Input.GetTouch(0).position.y<feetScreenHeight)

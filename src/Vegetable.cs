@@ -421,7 +421,7 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
             // finishes.
             percentage=0.8f;
         }
-        currentper = (float)num / (float)plow_quad;
+        currentper = (float)num / plow_quad;
         // fill is progress toward the threshold, for example 40 of 100 quads gives 0.4 / 0.8 =
         // 0.5. When percentage is 0 the division gives infinity or NaN.
         fill=currentper/percentage;
@@ -587,7 +587,7 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
             else
             {
                 Invoke("VegetablesGrowing", 1);
-                per=(float)time/(float)vegetable.TimeToGrow;
+                per=time/vegetable.TimeToGrow;
          		// Scale grows linearly with time used up to vegetable.scale: for example scale 0.1
          		// with half the time left gives 0.05. Once ripe it settles at vegetable.scale.
          		tempscale=vegetable.scale-(vegetable.scale*per);
@@ -613,7 +613,7 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
         // This recomputes the time left from the saved start when focus returns. Invoke pauses
         // while the app is away, so the count would fall behind.
         time = (float)savetime.Add(savespan).Subtract(DateTime.Now).TotalSeconds;
-        per=(float)time/(float)vegetable.TimeToGrow;
+        per=time/vegetable.TimeToGrow;
         tempscale=vegetable.scale-(vegetable.scale*per);
         Grow(tempscale, 0.25f);
     }
