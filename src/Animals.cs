@@ -141,7 +141,6 @@ public class Animals : MonoBehaviour, IPointerClickHandler
         {
             gm.ShowTime();
             gm.time.transform.GetChild(1).GetComponent<Text>().text = animal.quantity + " " + animal.item;
-            TimeSpan span = TimeSpan.FromSeconds(time);
             gm.TimeFormat(time);
             gm.TimeActive();
             showtime = true;
@@ -297,7 +296,6 @@ public class Animals : MonoBehaviour, IPointerClickHandler
     {
         time = 0;
         TimeSpan add = TimeSpan.FromSeconds(animal.timetogive);
-        DateTime dt = DateTime.Now;
         oldtime = DateTime.Parse(file.LoadString("Animals" + id + "time"));
         // Recomputed on focus so time spent in the background is taken off; the result can go
         // negative, which the next tick treats as done.
@@ -316,7 +314,6 @@ public class Animals : MonoBehaviour, IPointerClickHandler
     public void TimeFormat()
     {
         gm.TimeFormat(time);
-        TimeSpan span = TimeSpan.FromSeconds(time);
     }
     public void destroy()
     {

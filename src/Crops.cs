@@ -58,7 +58,6 @@ public class Crops : MonoBehaviour, IPointerClickHandler
     float tempscale;
     float per;
     Vector3 newscale;
-    int lenth;
     Vector3 zero = Vector3.zero;
     Vector3 one = Vector3.one;
     Vector3 strength = new Vector3(2f, 2f, 0f);
@@ -609,8 +608,7 @@ public class Crops : MonoBehaviour, IPointerClickHandler
     public void Grow(float scale, float time)
     {
         newscale = new Vector3(scale, scale, scale);
-        lenth = crops.Length;
-        for (int i = 0; i < lenth; i++)
+        for (int i = 0; i < crops.Length; i++)
         {
             crops[i].transform.localScale = newscale;
             crops[i].transform.DOKill();

@@ -260,8 +260,7 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
                     {
                         // Remaining time from the saved start. For example, a start at 10:00:00
                         // checked at 10:02:00 gives 300 - 120 = 180 s, also across midnight.
-                        double totalSeconds = d.Add(value).Subtract(DateTime.Now).TotalSeconds;
-                        this.timertext[l].time = (float)totalSeconds;
+                        this.timertext[l].time = (float)d.Add(value).Subtract(DateTime.Now).TotalSeconds;
                     }
                 }
                 else if (!this.SlotOrders[l].placed)
@@ -383,7 +382,6 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
     public void CaluclateTime(int btn)
     {
         TimeSpan value = TimeSpan.FromSeconds(300.0);
-        DateTime now = DateTime.Now;
         DateTime dateTime = DateTime.Parse(this.file.LoadString("btn" + btn + "time"));
         this.timertext[btn].time = (float)dateTime.Add(value).Subtract(DateTime.Now).TotalSeconds;
     }

@@ -109,10 +109,9 @@ public class Item : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IP
         isDown = false;
         gameManager._itemEditing = this;
         RaycastHit hit;
-        Vector3 myPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
         // The plot under the machine is found by a downward ray from its own position; if nothing
         // tagged MachineGrid is hit, myOldLandId keeps its previous value.
-        if (Physics.Raycast(myPosition, Vector3.down, out hit))
+        if (Physics.Raycast(transform.position, Vector3.down, out hit))
         {
             if (hit.transform.CompareTag("MachineGrid"))
             {

@@ -164,9 +164,7 @@ public class Machine : MonoBehaviour
                 // The start time is stored as DateTime.ToBinary text; adding the recipe time gives
                 // the finish moment, so the remaining wait also counts time while the game was
                 // closed.
-                Int64 num = System.Convert.ToInt64(file.LoadString("Machines" + id + o_id + "time"));
-
-                DateTime time = DateTime.FromBinary(num);
+                DateTime time = DateTime.FromBinary(System.Convert.ToInt64(file.LoadString("Machines" + id + o_id + "time")));
                 time = time.Add(t);
 
 
@@ -585,9 +583,7 @@ public class Machine : MonoBehaviour
         this.time.time = 0;
         recipeBtn = file.Load("Machines" + id + o_id + "recipe");
         TimeSpan t = TimeSpan.FromSeconds(Recipes[recipeBtn].Time);
-        Int64 num = System.Convert.ToInt64(file.LoadString("Machines" + id + o_id + "time"));
-
-        DateTime time = DateTime.FromBinary(num);
+        DateTime time = DateTime.FromBinary(System.Convert.ToInt64(file.LoadString("Machines" + id + o_id + "time")));
         time = time.Add(t);
 
         this.time.time = (float)time.Subtract(System.DateTime.Now).TotalSeconds;

@@ -208,21 +208,17 @@ public class Shop : MonoBehaviour
             // price.buy is the number of times an item has been bought. It is also the index into
             // price.price for the next cost, so price.price[buy] is the current price until buy
             // reaches price.price.Length.
-            int LoadPrice = 0;
-
             for (int x = 0; x < fruits.Length; x++)
             {
 
-                LoadPrice = file.Load("Fruits" + x + "Price");
-                fruits[x].price.buy = LoadPrice;
+                fruits[x].price.buy = file.Load("Fruits" + x + "Price");
 
             }
 
             for (int x = 0; x < machines.Length; x++)
             {
 
-                LoadPrice = file.Load("Machines" + x + "Price");
-                machines[x].price.buy = LoadPrice;
+                machines[x].price.buy = file.Load("Machines" + x + "Price");
 
                  // Only counts 1 and 2 restore machine objects here. machineBtn activates
                  // machine[buy] before incrementing, so a count of k means machine[0] through
@@ -244,16 +240,14 @@ public class Shop : MonoBehaviour
             for (int x = 0; x < crops.Length; x++)
             {
 
-                LoadPrice = file.Load("Crops" + x + "Price");
-                crops[x].price.buy = LoadPrice;
+                crops[x].price.buy = file.Load("Crops" + x + "Price");
 
             }
 
             for (int x = 0; x < vegetables.Length; x++)
             {
 
-                LoadPrice = file.Load("Vegetables" + x + "Price");
-                vegetables[x].price.buy = LoadPrice;
+                vegetables[x].price.buy = file.Load("Vegetables" + x + "Price");
 
             }
 
@@ -278,8 +272,7 @@ public class Shop : MonoBehaviour
             for (int x = 0; x < animal.Length; x++)
             {
 
-                LoadPrice = file.Load("Animals" + x + "Price");
-                animal[x].price.buy = LoadPrice;
+                animal[x].price.buy = file.Load("Animals" + x + "Price");
 
             }
 

@@ -20,7 +20,8 @@ public class StarsAndCoins : MonoBehaviour {
 
     /// <summary>
     /// Flies the icon along a curved path through a random point within 100 units of destination1
-    /// to destination, then plays the arrival animation.
+    /// to destination, then plays the arrival animation. Lowercase start is not a Unity message, so
+    /// the caller has to invoke it explicitly.
     /// </summary>
     public void start()
     {
@@ -33,8 +34,6 @@ public class StarsAndCoins : MonoBehaviour {
         path[1] = destination.transform.position;
         transform.DOPath(path, 1 + time, PathType.CatmullRom, PathMode.Sidescroller2D, 20).SetEase(Ease.InQuad).OnComplete(Animation);
         transform.localScale = Vector3.one;
-        // Lowercase start is not a Unity message, so the caller has to invoke it explicitly.
-        string name = destination.name;
     }
 
     void GoToDestination()

@@ -31,7 +31,6 @@ public class Store : MonoBehaviour, IPointerClickHandler
     Vector3 scale;
     int m;
     bool decreased;
-    string price;
     [System.Serializable]
     public struct items
     {
@@ -145,14 +144,12 @@ public class Store : MonoBehaviour, IPointerClickHandler
 
     public void loadFromFile()
     {
-        int quantity=0;
         for (int i = 0; i < _store.EveryItem.Length; i++)
         {
 
-            quantity = file.Load(_store.EveryItem[i].name);
             // Counts come back through setQuantity, which queues update_capacity once per item on
             // top of the Invoke below.
-            setQuantity(_store.EveryItem[i].item, quantity);
+            setQuantity(_store.EveryItem[i].item, file.Load(_store.EveryItem[i].name));
 
         }
         _store.coins = file.Load("coins");
@@ -439,8 +436,7 @@ public class Store : MonoBehaviour, IPointerClickHandler
 
                 // Groups the digits in threes. For example, 12000 becomes "12,000" and 500 stays
                 // "500".
-                price = _store.expansion_cost[level + 1].ToString("#,0", System.Globalization.CultureInfo.InvariantCulture);
-                Amount.GetComponent<Text>().text = price;
+                Amount.GetComponent<Text>().text = _store.expansion_cost[level + 1].ToString("#,0", System.Globalization.CultureInfo.InvariantCulture);
                 Capacity.GetComponent<Text>().text = "Expansion Store to " + _store.expansion[level + 1] + "!";
             
         }

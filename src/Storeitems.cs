@@ -43,8 +43,7 @@ public class Storeitems : MonoBehaviour
 
     public int[] LoadArray(string item)
     {
-        int[] array = ES2.LoadArray<int>("storeitems.txt?tag=" + item,settings);
-        return array;
+        return ES2.LoadArray<int>("storeitems.txt?tag=" + item,settings);
     }
 
     public void SaveArray(string item, int[] array)

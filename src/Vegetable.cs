@@ -276,11 +276,9 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
     float add = 0.025f;
     public void PickAnimation()
     {
-        int childs = 0;
         delay = 0;
         for (int i = 0; i < veges.Length; i++)
         {
-            childs = veges[i].transform.childCount;
             c = veges[i].transform;
             // Each crop is moved under the basket's child 1. After the move the crop has the new
             // local frame, and the path is built in that frame.
@@ -608,7 +606,6 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
     {
         time = 0;
         TimeSpan savespan=TimeSpan.FromSeconds(vegetable.TimeToGrow);
-        DateTime mytime = System.DateTime.Now;
         DateTime savetime=DateTime.Parse(file.LoadString("Vegetables"+id+"time"));
         // This recomputes the time left from the saved start when focus returns. Invoke pauses
         // while the app is away, so the count would fall behind.
