@@ -31,7 +31,7 @@ public class FPSCounter : MonoBehaviour
 
     private void Start()
     {
-        this.m_FpsNextPeriod = Time.realtimeSinceStartup + 0.5f;
+        this.m_FpsNextPeriod = Time.realtimeSinceStartup + fpsMeasurePeriod;
         if (!PlayerPrefs.HasKey("_Quality"))
         {
             // Auto-detection runs only while no quality choice has been saved.
@@ -45,9 +45,9 @@ public class FPSCounter : MonoBehaviour
         if (Time.realtimeSinceStartup > this.m_FpsNextPeriod)
         {
             // Frames counted over half a second doubled. For example, 28 frames gives 56 fps.
-            this.m_CurrentFps = (int)(this.m_FpsAccumulator / 0.5f);
+            this.m_CurrentFps = (int)(this.m_FpsAccumulator / fpsMeasurePeriod);
             this.m_FpsAccumulator = 0;
-            this.m_FpsNextPeriod += 0.5f;
+            this.m_FpsNextPeriod += fpsMeasurePeriod;
             this.total += this.m_CurrentFps;
             this.counter++;
         }

@@ -188,7 +188,7 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
             for (int i = 0; i < num; i++)
             {
                 // SlotOrders holds only eight entries, so later slots are never restored.
-                if (i > 7)
+                if (i >= this.SlotOrders.Length)
                 {
                     break;
                 }
@@ -785,7 +785,7 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
         file.Save("Unlocked", UnLockeditems.Count);
         for (int i = 0; i < this.UnLockeditems.Count; i++)
         {
-            if (i >= 8)
+            if (i >= this.SlotOrders.Length)
             {
                 break;
             }
@@ -821,7 +821,7 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
     {
         for (int i = 0; i < this.SlotOrders.Length; i++)
         {
-            if (i >= 8)
+            if (i >= this.SlotOrders.Length)
             {
                 break;
             }

@@ -678,7 +678,7 @@ public class Fruits : MonoBehaviour, IPointerClickHandler
         }
         outline = Instantiate(gm.Outline, transform.position, Quaternion.identity);
         outline.transform.parent = transform;
-        outline.transform.localEulerAngles = new Vector3(0, 0, 0);
+        outline.transform.localEulerAngles = zero;
         outline.transform.localPosition = new Vector3(0, 0, -0.001f);
     }
     public void DestroyOutline()

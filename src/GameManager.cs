@@ -179,7 +179,7 @@ public class GameManager : MonoBehaviour
     {
         onWork = true;
         audio.PlayOneShot(click);
-     crop.gameObject.SetActive(true); HideObjectCanvas(0.25f);
+     crop.gameObject.SetActive(true); HideObjectCanvas(time_to_show);
         camPos.Positions = crop.gameObject; camPos.old_position = camPos.CropsView;
         camPos.Tractor = Harvester;
         camPos.change();
@@ -231,7 +231,7 @@ public class GameManager : MonoBehaviour
         onWork = false;
         audio.PlayOneShot(click);
        
-                Boundries.transform.localScale = new Vector3(1, 1, 1);
+                Boundries.transform.localScale = one;
                 Boundries.SetActive(false); Controls.SetActive(false);
         JoyStick.SetActive(false);
         // The camera returns and the hidden vegetables and Crops objects are re-shown only after a
@@ -410,7 +410,7 @@ public class GameManager : MonoBehaviour
         _Gameplay.enabled = false; Exp.enabled = false;
         storecanvas.enabled = true;
         Camera.GetComponent<TouchCamera>().enabled = false;
-        HideObjectCanvas(.25f); 
+        HideObjectCanvas(time_to_show); 
 
     }
     public void farmOrders()
@@ -424,7 +424,7 @@ public class GameManager : MonoBehaviour
         Exp.transform.GetChild(1).GetComponent<RectTransform>().DOAnchorPos(new Vector2(-300, -300), .5f);
         pnFarmOrders.enabled = true;
         Camera.GetComponent<TouchCamera>().enabled = false;
-        HideObjectCanvas(.25f);
+        HideObjectCanvas(time_to_show);
     }
 
     public void SettingsBtn()
@@ -436,7 +436,7 @@ public class GameManager : MonoBehaviour
         Exp.enabled = false;
         closebtn.enabled = true;
         Camera.GetComponent<TouchCamera>().enabled = false;
-        HideObjectCanvas(.25f);
+        HideObjectCanvas(time_to_show);
         print("Calling settings");
     }
 
@@ -452,7 +452,7 @@ public class GameManager : MonoBehaviour
         Camera.GetComponent<TouchCamera>().enabled = true; Camera.GetComponent<BuyItems>().enabled = false;
         Camera.GetComponent<PhysicsRaycaster>().enabled = true;
         smartshop.SetActive(false);
-        HideObjectCanvas(.25f);
+        HideObjectCanvas(time_to_show);
     }
     #region BuyingProducts
     public void BuyCancel()
@@ -623,7 +623,7 @@ public class GameManager : MonoBehaviour
         // Clearing ad makes the running bounce loop stop at the end of its current cycle, and that
         // stop sets call to false.
         ad = false;
-        goldbox.transform.GetChild(0).transform.localEulerAngles = new Vector3(0, 0, 0);
+        goldbox.transform.GetChild(0).transform.localEulerAngles = zero;
         goldboxsign.SetActive(false);goldcoins.SetActive(false);
     }
     #endregion

@@ -699,7 +699,7 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
     		return;
     	outline=Instantiate(gm.Outline,transform.position,Quaternion.identity);
     	outline.transform.parent=transform;
-        outline.transform.localEulerAngles=new Vector3(0f,0f,0f);
+        outline.transform.localEulerAngles=zero;
       	outline.transform.localPosition=new Vector3(0f,0f,-0.001f);
   	}
 	public void DestroyOutline()
