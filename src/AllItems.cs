@@ -91,13 +91,13 @@ public class AllItems : MonoBehaviour
     /// Returns the first item with a matching prefId. An unknown id gives allItems[0], and an empty
     /// list throws.
     /// </summary>
-    public Item getByPrefId(int tempId)
+    public Item getByPrefId(int prefId)
     {
-        foreach (var tempAnimal in allItems)
+        foreach (var item in allItems)
         {
-            if (tempAnimal.prefId == tempId)
+            if (item.prefId == prefId)
             {
-                return tempAnimal;
+                return item;
             }
         }
 

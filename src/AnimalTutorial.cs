@@ -92,9 +92,9 @@ public class AnimalTutorial : MonoBehaviour {
             touch = false;
             feed = true;
             giving = true;
-            // The feed button's listener is added here and removed inside SpecialFunction once the
+            // The feed button's listener is added here and removed inside KeepTimeShown once the
             // animal is giving.
-            tutorial.seed_arrow.transform.parent.GetComponent<Button>().onClick.AddListener(SpecialFunction);
+            tutorial.seed_arrow.transform.parent.GetComponent<Button>().onClick.AddListener(KeepTimeShown);
 
         }
         else if (animal.pick)
@@ -174,7 +174,7 @@ public class AnimalTutorial : MonoBehaviour {
     }
     // end 
 
-    public void SpecialFunction()
+    public void KeepTimeShown()
     {
         if (animal.giving)
         {
@@ -183,7 +183,7 @@ public class AnimalTutorial : MonoBehaviour {
             // so the wait ends quickly.
             animal.timetoshow = 10;
 
-            Invoke("SpecialFunction", 0.1f);
+            Invoke("KeepTimeShown", 0.1f);
             tutorial.seed_arrow.transform.parent.GetComponent<Button>().onClick.RemoveAllListeners();
            
         }

@@ -89,13 +89,13 @@ public class Crops : MonoBehaviour, IPointerClickHandler
                 int index = file.Load("Crops" + id + "Index");
                 int buy = file.Load("Crops" + id + "Buy");
 
-                GameObject Cropss = shop.crops[index].crop[buy];
-                Cropss.transform.parent = gameObject.transform;
-                Cropss.transform.localPosition = zero;
-                Cropss.transform.localScale = one;
-                Cropss.transform.localEulerAngles = zero;
+                GameObject cropObject = shop.crops[index].crop[buy];
+                cropObject.transform.parent = gameObject.transform;
+                cropObject.transform.localPosition = zero;
+                cropObject.transform.localScale = one;
+                cropObject.transform.localEulerAngles = zero;
 
-                crop.crop = Cropss;
+                crop.crop = cropObject;
 
                 ready = file.LoadBool("Crops" + id + "ready");
                 ripe = file.LoadBool("Crops" + id + "ripe");
@@ -106,7 +106,7 @@ public class Crops : MonoBehaviour, IPointerClickHandler
                 crop.Name = shop.crops[index].Name;
                 crop.quantity = shop.crops[index].quantity;
 
-                crops = new GameObject[Cropss.transform.childCount];
+                crops = new GameObject[cropObject.transform.childCount];
 
                 harvested_parent = harvested[0].transform.parent;
 
@@ -117,7 +117,7 @@ public class Crops : MonoBehaviour, IPointerClickHandler
                     crops[i].GetComponent<BoxCollider>().enabled = false;
                 }
 
-                Cropss.SetActive(true);
+                cropObject.SetActive(true);
 
                 basket = Instantiate(gm.basket);
 
@@ -552,13 +552,13 @@ public class Crops : MonoBehaviour, IPointerClickHandler
     public void CaluclateTime()
     {
         time = 0;
-        System.TimeSpan timeDifference = System.TimeSpan.FromSeconds(crop.TimeToGrow);
+        System.TimeSpan growSpan = System.TimeSpan.FromSeconds(crop.TimeToGrow);
 
         string lasttime = file.LoadString("Crops" + id + "time");
         System.DateTime DateTimeNow = System.DateTime.Now;
-        System.DateTime dateTimeSpan = System.DateTime.Parse(lasttime);
+        System.DateTime startTime = System.DateTime.Parse(lasttime);
 
-        if (DateTimeNow.CompareTo(dateTimeSpan.Add(timeDifference)) >= 0)
+        if (DateTimeNow.CompareTo(startTime.Add(growSpan)) >= 0)
         {
             time = 0;
             per = time / crop.TimeToGrow;
@@ -575,7 +575,7 @@ public class Crops : MonoBehaviour, IPointerClickHandler
         }
         else
         {
-            time = (float)dateTimeSpan.Add(timeDifference).Subtract(System.DateTime.Now).TotalSeconds;            
+            time = (float)startTime.Add(growSpan).Subtract(System.DateTime.Now).TotalSeconds;            
 
             if (time > 0)
             {
@@ -674,15 +674,15 @@ public class Crops : MonoBehaviour, IPointerClickHandler
         file.Save("Crops" + id + "Index", shop.pressedbtn);
         file.Save("Crops" + id + "Buy", shop.crops[shop.pressedbtn].price.buy);
 
-        GameObject Cropss = shop.crops[shop.pressedbtn].crop[shop.crops[shop.pressedbtn].price.buy];
-        Cropss.transform.parent = gameObject.transform;
-        Cropss.transform.localPosition = zero;
-        Cropss.transform.localScale = one;
-        Cropss.transform.localEulerAngles = zero;
+        GameObject cropObject = shop.crops[shop.pressedbtn].crop[shop.crops[shop.pressedbtn].price.buy];
+        cropObject.transform.parent = gameObject.transform;
+        cropObject.transform.localPosition = zero;
+        cropObject.transform.localScale = one;
+        cropObject.transform.localEulerAngles = zero;
 
-        crop.crop = Cropss;
+        crop.crop = cropObject;
 
-        crops = new GameObject[Cropss.transform.childCount];
+        crops = new GameObject[cropObject.transform.childCount];
         harvested_parent = harvested[0].transform.parent;
 
         for (int i = 0; i < crops.Length; i++)
@@ -692,7 +692,7 @@ public class Crops : MonoBehaviour, IPointerClickHandler
             crops[i].GetComponent<BoxCollider>().enabled = false;
         }
 
-        Cropss.SetActive(true);
+        cropObject.SetActive(true);
 
         basket = Instantiate(gm.basket);        
         basket.transform.localScale = zero;

@@ -21,7 +21,7 @@ public class DecorationTutorial : MonoBehaviour {
     float time = 1f;
     int current;
     Vector3 pos;
-    float @add = 0.1f;
+    float add = 0.1f;
     float delay;
 	
     void Start () {

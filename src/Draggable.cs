@@ -19,7 +19,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     Vector3 pos3;
     Vector3 pos4;
     Vector3 lastpos;
-    bool event_true;
+    bool dragging;
     bool dragend;
     GameManager gm;
 
@@ -37,7 +37,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     void Update()
     {
         // Sprite is null after a failed drop, which stops the trailing until the next drag.
-        if ( event_true && Sprite != null)
+        if ( dragging && Sprite != null)
         {
             Sprite[0].transform.position = Vector2.Lerp(Sprite[0].transform.position, lastpos, Time.deltaTime * speed);
 
@@ -75,7 +75,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
     public void OnDrag(PointerEventData eventData)
     {
-        event_true = true;
+        dragging = true;
         dragend = false;
         lastpos = eventData.position;
     }
@@ -84,7 +84,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     {
         lastpos = eventData.position;
         dragend = true;
-        event_true = false;
+        dragging = false;
         print(Vector3.Distance(eventData.position , center.position));
 
         // The distance is never negative, so only the first test decides whether the drop is

@@ -82,8 +82,8 @@ public class FarmOrderTutorial : MonoBehaviour
         yield return new WaitForSeconds(2);
         tutorial.Close();
         // Saved progress moves up by one only after the order is handed in and the delay has run.
-        int i2 = PlayerPrefs.GetInt("tutorial");
-        PlayerPrefs.SetInt("tutorial", i2 + 1);
+        int step = PlayerPrefs.GetInt("tutorial");
+        PlayerPrefs.SetInt("tutorial", step + 1);
         ordercompleted = -1;
     }
     public void GO_TO_BoardPosition(string item)

@@ -175,9 +175,9 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
         // Saved progress restores slots and timers. Otherwise defaults are written on first run.
         if (PlayerPrefs.HasKey("FarmOrders"))
         {
-            int num = this.file.Load("Unlocked");
+            int unlocked = this.file.Load("Unlocked");
             // "Unlocked" is the count saved by placingOrders. Slots past it are hidden.
-            for (int j = num; j < this.Slots.Length; j++)
+            for (int j = unlocked; j < this.Slots.Length; j++)
             {
                 this.Slots[j].gameObject.SetActive(false);
             }
@@ -185,7 +185,7 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
             {
                 this.orders[k].priority = this.file.Load("order " + k + " priority");
             }
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < unlocked; i++)
             {
                 // SlotOrders holds only eight entries, so later slots are never restored.
                 if (i >= this.SlotOrders.Length)
@@ -232,7 +232,7 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
                 this.SlotOrders[i] = this.orders[this.order];
             }
             this.checkOrders();
-            for (int l = 0; l < num && l < this.timertext.Length; l++)
+            for (int l = 0; l < unlocked && l < this.timertext.Length; l++)
             {
                 this.timertext[l].start = this.file.LoadBool("btn" + l);
                 if (this.timertext[l].start)
@@ -388,18 +388,18 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
 
     public void checkOrders()
     {
-        int num = 0;
+        int count = 0;
         // With fewer than eight unlocked orders only that many slots are refreshed. Otherwise
         // every slot is refreshed.
         if (this.UnLockeditems.Count < 8)
         {
-            num = this.UnLockeditems.Count;
+            count = this.UnLockeditems.Count;
         }
         else
         {
-            num = this.Slots.Length;
+            count = this.Slots.Length;
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
             // A slot with a null name has never been given an order and is skipped.
             if (!this.timertext[i].start && this.SlotOrders[i].name != null)
@@ -510,44 +510,44 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
     /// one. Only the first icon carries the whole amount and the rest carry 0, so the reward is
     /// granted once. The pool index wraps to 0 at the array end.
     /// </summary>
-    public void Particles(GameObject g, GameObject prefab, GameObject destination, int add, GameObject parent, Sprite sprite, Transform[] object_array, int start, ref int refparmeter)
+    public void Particles(GameObject g, GameObject prefab, GameObject destination, int add, GameObject parent, Sprite sprite, Transform[] object_array, int start, ref int next)
     {
-        float num = 0f;
-        int num2 = start;
+        float delay = 0f;
+        int index = start;
         for (int i = 0; i < 20; i++)
         {
-            GameObject gameObject = object_array[num2].gameObject;
-            gameObject.transform.position = g.transform.position;
-            gameObject.SetActive(true);
-            gameObject.GetComponent<Image>().sprite = sprite;
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.GetComponent<RectTransform>().sizeDelta = destination.GetComponent<RectTransform>().sizeDelta * 0.9f;
-            gameObject.GetComponent<StarsAndCoins>().add = 0;
+            GameObject icon = object_array[index].gameObject;
+            icon.transform.position = g.transform.position;
+            icon.SetActive(true);
+            icon.GetComponent<Image>().sprite = sprite;
+            icon.transform.localScale = Vector3.one;
+            icon.GetComponent<RectTransform>().sizeDelta = destination.GetComponent<RectTransform>().sizeDelta * 0.9f;
+            icon.GetComponent<StarsAndCoins>().add = 0;
             if (i == 0)
             {
-                gameObject.GetComponent<StarsAndCoins>().add = add;
-                if (gameObject.name == "Star")
+                icon.GetComponent<StarsAndCoins>().add = add;
+                if (icon.name == "Star")
                 {
-                    this.Starwithvalue = gameObject;
+                    this.Starwithvalue = icon;
                 }
                 print("Farmorders");
 
             }
-            gameObject.GetComponent<StarsAndCoins>().player = gm.GetComponent<Player>();
-            gameObject.GetComponent<StarsAndCoins>().store = this.store;
-            gameObject.GetComponent<StarsAndCoins>().destination = destination;
-            gameObject.GetComponent<StarsAndCoins>().destination1 = g;
-            gameObject.GetComponent<StarsAndCoins>().time += num;
-            gameObject.GetComponent<StarsAndCoins>().gm = this.gm;
-            num += 0.025f;
-            gameObject.GetComponent<StarsAndCoins>().start();
-            num2++;
-            if (num2 >= object_array.Length)
+            icon.GetComponent<StarsAndCoins>().player = gm.GetComponent<Player>();
+            icon.GetComponent<StarsAndCoins>().store = this.store;
+            icon.GetComponent<StarsAndCoins>().destination = destination;
+            icon.GetComponent<StarsAndCoins>().destination1 = g;
+            icon.GetComponent<StarsAndCoins>().time += delay;
+            icon.GetComponent<StarsAndCoins>().gm = this.gm;
+            delay += 0.025f;
+            icon.GetComponent<StarsAndCoins>().start();
+            index++;
+            if (index >= object_array.Length)
             {
-                num2 = 0;
+                index = 0;
             }
         }
-        refparmeter = num2;
+        next = index;
     }
 
     private IEnumerator wait()
@@ -664,14 +664,14 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
             }
         }
         int result = 0;
-        int num = 0;
+        int highest = 0;
         for (int k = 0; k < this.orders.Length; k++)
         {
             if (this.orders[k].leveltounlock <= currentlevel && !orders[k].placed)
             {
-                if (num <= this.orders[k].priority)
+                if (highest <= this.orders[k].priority)
                 {
-                    num = this.orders[k].priority;
+                    highest = this.orders[k].priority;
                     result = k;
                 }
             }
@@ -687,26 +687,26 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
     public int CurrentLevelOrder()
     {
         int currentlevel = this.player._player.currentlevel;
-        bool flag = false;
-        int num = 0;
+        bool pickRandom = false;
+        int matches = 0;
         for (int i = 0; i < this.orders.Length; i++)
         {
             for (int j = 0; j < this.SlotOrders.Length; j++)
             {
                 if (this.orders[i].leveltounlock == currentlevel && this.SlotOrders[j].placed && this.SlotOrders[j].name == this.orders[i].name)
                 {
-                    // num is not reset per order, so matches across different orders add up.
-                    num++;
+                    // matches is not reset per order, so counts across different orders add up.
+                    matches++;
                 }
             }
-            if (num >= 2)
+            if (matches >= 2)
             {
-                flag = true;
+                pickRandom = true;
                 break;
             }
         }
         int result = 0;
-        if (!flag)
+        if (!pickRandom)
         {
             for (int k = 0; k < this.orders.Length; k++)
             {
@@ -717,10 +717,10 @@ public class FarmOrders : MonoBehaviour , IPointerClickHandler
             }
             if (result < 2)
             {
-                flag = true;
+                pickRandom = true;
             }
         }
-        if (flag)
+        if (pickRandom)
         {
             do
             {

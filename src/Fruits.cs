@@ -178,29 +178,29 @@ public class Fruits : MonoBehaviour, IPointerClickHandler
     /// </summary>
     public void check_watering()
     {
-        float chlidCount = 0f;
-        float pf = 0;
+        float threshold = 0f;
+        float progress = 0;
         for (int i = 0; i < treebase.Length; i++)
         {
-            Color temp = treebase[i].GetComponent<MeshRenderer>().material.color;
-            float rfactor = Mathf.InverseLerp(before.r, after.r, temp.r);
-            float gfactor = Mathf.InverseLerp(before.g, after.g, temp.g);
-            float bfactor = Mathf.InverseLerp(before.b, after.b, temp.b);
+            Color color = treebase[i].GetComponent<MeshRenderer>().material.color;
+            float rfactor = Mathf.InverseLerp(before.r, after.r, color.r);
+            float gfactor = Mathf.InverseLerp(before.g, after.g, color.g);
+            float bfactor = Mathf.InverseLerp(before.b, after.b, color.b);
             float value = (rfactor + gfactor + bfactor) / 3f;
-            pf += value;
+            progress += value;
         }
-        pf = pf / treebase.Length;
+        progress = progress / treebase.Length;
         if (gm.testing)
         {
-            chlidCount = 0.1f;
+            threshold = 0.1f;
         }
         else
         {
-            chlidCount = 0.8f;
+            threshold = 0.8f;
         }
-        // The value passed on can go above 1 once pf passes the threshold.
-        gm.PercentageWater(pf / chlidCount);
-        if (pf >= chlidCount)
+        // The value passed on can go above 1 once progress passes the threshold.
+        gm.PercentageWater(progress / threshold);
+        if (progress >= threshold)
         {
             WateringComplete();
         }
@@ -551,13 +551,13 @@ public class Fruits : MonoBehaviour, IPointerClickHandler
     public void CaluclateTime()
     {
         time = 0f;
-        TimeSpan scndsPassed = TimeSpan.FromSeconds(fruit.TimeToGrow);
+        TimeSpan growSpan = TimeSpan.FromSeconds(fruit.TimeToGrow);
         DateTime now = DateTime.Now;
         // Throws FormatException if the stored string is empty, for example when the plot has
         // never been watered.
         DateTime date = DateTime.Parse(file.LoadString("Fruits" + id + "time"));
-        time = (float)date.Add(scndsPassed).Subtract(now).TotalSeconds;
-        if (now.CompareTo(date.Add(scndsPassed)) >= 0)
+        time = (float)date.Add(growSpan).Subtract(now).TotalSeconds;
+        if (now.CompareTo(date.Add(growSpan)) >= 0)
         {
             time = 0f;
             per = time / fruit.TimeToGrow;

@@ -72,8 +72,8 @@ public class GameManager : MonoBehaviour
         // affected.
         if (PlayerPrefs.HasKey("tutorial"))
         {
-            int a = PlayerPrefs.GetInt("tutorial");
-            if (a < 11)
+            int step = PlayerPrefs.GetInt("tutorial");
+            if (step < 11)
             {
                 PlayerPrefs.DeleteAll();
             }

@@ -18,7 +18,7 @@ public class Item : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IP
     public int myOldLandId;
     GameObject cam;
     GameObject grid;
-    GameObject[] go;
+    GameObject[] grids;
     GameManager gameManager;
     Machine machine;
     float delay;
@@ -30,7 +30,7 @@ public class Item : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IP
         cam = GameObject.Find("Main Camera");
         grid = GameObject.Find("GridVeiw");
         machine = GetComponent<Machine>();
-        go = GameObject.FindGameObjectsWithTag("MachineGrid");
+        grids = GameObject.FindGameObjectsWithTag("MachineGrid");
     }
     void OnMouseDown()
     {
@@ -73,13 +73,13 @@ public class Item : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IP
         cam.GetComponent<Transform>().DOMove(grid.transform.localPosition, 0.5f);
         cam.GetComponent<Camera>().DOOrthoSize(13, 0.5f);
 
-        if (go == null)
+        if (grids == null)
         {
-            go = GameObject.FindGameObjectsWithTag("MachineGrid");
+            grids = GameObject.FindGameObjectsWithTag("MachineGrid");
         }
-        for (int i = 0; i < go.Length; i++)
+        for (int i = 0; i < grids.Length; i++)
         {
-            go[i].GetComponent<MeshRenderer>().enabled = true;
+            grids[i].GetComponent<MeshRenderer>().enabled = true;
         }
         editing = true;
         cam.GetComponent<TouchCamera>().enabled = false;
@@ -128,13 +128,13 @@ public class Item : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IP
     /// </summary>
     public void on_Yes()
     {
-        for (int i = 0; i < go.Length; i++)
+        for (int i = 0; i < grids.Length; i++)
         {
-            go[i].GetComponent<MeshRenderer>().enabled = false;
+            grids[i].GetComponent<MeshRenderer>().enabled = false;
         }
         LandItem myLand;
         editing = false;
-        foreach (GameObject g in go)
+        foreach (GameObject g in grids)
         {
             myLand = g.GetComponent<LandItem>();
             if (myLand.id == myOldLandId)
@@ -160,9 +160,9 @@ public class Item : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IP
     /// </summary>
     public void on_No()
     {
-        for (int i = 0; i < go.Length; i++)
+        for (int i = 0; i < grids.Length; i++)
         {
-            go[i].GetComponent<MeshRenderer>().enabled = false;
+            grids[i].GetComponent<MeshRenderer>().enabled = false;
         }
         editing = false;
         cam.GetComponent<TouchCamera>().enabled = true;

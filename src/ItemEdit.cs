@@ -42,8 +42,8 @@ public class ItemEdit : MonoBehaviour
               return;
           }
       }
-        ray2 = Camera.main.ScreenPointToRay(Input.mousePosition);
-        if (Physics.Raycast(ray2, out hit))
+        ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        if (Physics.Raycast(ray, out hit))
         {
             // Switches target only onto a plot whose flag is clear, while dragging and not already
             // moving.
@@ -74,7 +74,7 @@ public class ItemEdit : MonoBehaviour
             }
         }
     }
-    Ray ray2;
+    Ray ray;
     float threshold = 9f;
     private void OnMouseDrag()
     {

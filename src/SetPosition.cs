@@ -299,8 +299,8 @@ public class SetPosition : MonoBehaviour
         Camera.GetComponent<Camera>().DOFieldOfView(25, ProjectionChangeTime).SetEase(Ease.Linear);
         FocusOnObject(CropsView.transform);
         GetComponent<BuyItems>().buy("Crops");
-        Crops[] Crops = FindObjectsOfType<Crops>();
-        for (int i = 0; i < Crops.Length; i++) { Crops[i].Outline(); }
+        Crops[] crops = FindObjectsOfType<Crops>();
+        for (int i = 0; i < crops.Length; i++) { crops[i].Outline(); }
     }
     public void BuyVegetables()
     {
@@ -308,8 +308,8 @@ public class SetPosition : MonoBehaviour
         Camera.GetComponent<Camera>().DOFieldOfView(30, ProjectionChangeTime).SetEase(Ease.Linear);
         FocusOnObject(VegetablesView.transform);
         GetComponent<BuyItems>().buy("Vegetable");
-        Vegetable[] Vegetable = FindObjectsOfType<Vegetable>();
-        for (int i = 0; i < Vegetable.Length; i++) { Vegetable[i].Outline(); }
+        Vegetable[] vegetables = FindObjectsOfType<Vegetable>();
+        for (int i = 0; i < vegetables.Length; i++) { vegetables[i].Outline(); }
 
     }
 

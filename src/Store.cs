@@ -29,7 +29,7 @@ public class Store : MonoBehaviour, IPointerClickHandler
     bool found;
     public GameManager gm;
     Vector3 scale;
-    int m;
+    int oldCoins;
     bool decreased;
     [System.Serializable]
     public struct items
@@ -163,12 +163,11 @@ public class Store : MonoBehaviour, IPointerClickHandler
 
     public void addMoney(int money)
     {
-        // m keeps the balance from before the change.
-        m = _store.coins;
+        oldCoins = _store.coins;
         _store.coins += money;
-      // The tween counts the local money from the old balance in m up to the new total. For
-      // example, with 100 coins and money 50, the label runs 100 to 150 over 0.5 s.
-      DOTween.To(() => m, x => money = x, _store.coins, 0.5f).OnUpdate(()=> {
+      // The tween counts the local money from the old balance up to the new total. For example,
+      // with 100 coins and money 50, the label runs 100 to 150 over 0.5 s.
+      DOTween.To(() => oldCoins, x => money = x, _store.coins, 0.5f).OnUpdate(()=> {
           Coins.transform.GetChild(0).GetComponent<Text>().text = money.ToString();
       });
         file.Save("coins", _store.coins);

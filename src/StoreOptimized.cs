@@ -32,7 +32,7 @@ public class StoreOptimized : MonoBehaviour ,IPointerClickHandler
     public store _store;
     bool found;
     GameManager gm;
-    int m;
+    int oldCoins;
     bool decreased;
     Fruits fruits;
     [System.Serializable]
@@ -167,10 +167,10 @@ public class StoreOptimized : MonoBehaviour ,IPointerClickHandler
 
     public void addMoney(int money)
     {
-        m = _store.coins;
+        oldCoins = _store.coins;
         _store.coins += money;
         // The label counts from the old balance up to the new total, as in Store.
-        DOTween.To(() => m, x => money = x, _store.coins, 0.5f).OnUpdate(() => {
+        DOTween.To(() => oldCoins, x => money = x, _store.coins, 0.5f).OnUpdate(() => {
             Coins.transform.GetChild(0).GetComponent<Text>().text = money.ToString();
         });
         file.Save("coins", _store.coins);
@@ -178,7 +178,7 @@ public class StoreOptimized : MonoBehaviour ,IPointerClickHandler
     public void UpdateMoney(int n)
     {
         // Shows the balance from before the last addMoney plus n.
-        Coins.transform.GetChild(0).GetComponent<Text>().text = (m + n).ToString();
+        Coins.transform.GetChild(0).GetComponent<Text>().text = (oldCoins + n).ToString();
     }
 
     public void update_capacity()
@@ -216,12 +216,12 @@ public class StoreOptimized : MonoBehaviour ,IPointerClickHandler
         for (int j = 0; j < len; j++)
         {
            
-            int _t = getQuantity(StoreContent.transform.GetChild(j).name);
+            int quantity = getQuantity(StoreContent.transform.GetChild(j).name);
  
-            if (_t > 0)
+            if (quantity > 0)
             {
                 StoreContent.transform.GetChild(j).gameObject.SetActive(true);
-                StoreContent.transform.GetChild(j).transform.GetChild(1).GetComponent<Text>().text = _t.ToString();
+                StoreContent.transform.GetChild(j).transform.GetChild(1).GetComponent<Text>().text = quantity.ToString();
 
             }
             else
@@ -230,7 +230,7 @@ public class StoreOptimized : MonoBehaviour ,IPointerClickHandler
             }
             // Each slot's count is saved on every refresh; this is what persists changes from
             // setQuantity and itemUsed.
-            file.Save(StoreContent.transform.GetChild(j).name, _t);
+            file.Save(StoreContent.transform.GetChild(j).name, quantity);
         }
         Coins.transform.GetChild(0).GetComponent<Text>().text = _store.coins.ToString();
         Capacitybar.transform.GetChild(3).GetComponent<Text>().text = Capacitybar.GetComponent<Slider>().value + "/" + Capacitybar.GetComponent<Slider>().maxValue;

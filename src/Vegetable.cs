@@ -399,14 +399,14 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
     {
         // This polls every 0.5 s until the share of quads the tractor has uncovered reaches
         // percentage. It is the quads whose BoxCollider has been turned off.
-        num = 0;
+        plowedQuads = 0;
         percentage = 0;
         currentper = 0;
         for (int i = 0; i < plow_quad; i++)
         {
             if (!plowing_quads[i].GetComponent<BoxCollider>().enabled)
             {
-                num++;
+                plowedQuads++;
             }
         }
         if(gm.testing) 
@@ -419,7 +419,7 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
             // finishes.
             percentage=0.8f;
         }
-        currentper = (float)num / plow_quad;
+        currentper = (float)plowedQuads / plow_quad;
         // fill is progress toward the threshold, for example 40 of 100 quads gives 0.4 / 0.8 =
         // 0.5. When percentage is 0 the division gives infinity or NaN.
         fill=currentper/percentage;
@@ -730,7 +730,7 @@ public class Vegetable : MonoBehaviour , IPointerClickHandler
         }
     }
     #endregion
-    int num;
+    int plowedQuads;
     float percentage;
     float currentper;
     
