@@ -87,16 +87,16 @@ public class Animals : MonoBehaviour, IPointerClickHandler
                     // game was closed. Example: fed at 10:00 with timetogive 600 s, reopened at
                     // 10:04 gives time 360.
                     oldtime= DateTime.Parse(file.LoadString("Animals" + id + "time"));
-                    TimeSpan add = TimeSpan.FromSeconds(animal.timetogive);
+                    TimeSpan givingSpan = TimeSpan.FromSeconds(animal.timetogive);
                     // Once the deadline has passed, time is 0 and the first ShowTime tick moves
                     // the animal to pick.
-                    if (DateTime.Now.CompareTo(oldtime.Add(add)) >= 0)
+                    if (DateTime.Now.CompareTo(oldtime.Add(givingSpan)) >= 0)
                     {
                         time = 0;
                     }
                     else
                     {
-                        time = (float)oldtime.Add(add).Subtract(DateTime.Now).TotalSeconds;
+                        time = (float)oldtime.Add(givingSpan).Subtract(DateTime.Now).TotalSeconds;
                     }
                     Invoke("ShowTime", 1);
                 }
@@ -295,11 +295,11 @@ public class Animals : MonoBehaviour, IPointerClickHandler
     public void CaluclateTime()
     {
         time = 0;
-        TimeSpan add = TimeSpan.FromSeconds(animal.timetogive);
+        TimeSpan givingSpan = TimeSpan.FromSeconds(animal.timetogive);
         oldtime = DateTime.Parse(file.LoadString("Animals" + id + "time"));
         // Recomputed on focus so time spent in the background is taken off; the result can go
         // negative, which the next tick treats as done.
-        time = (float)oldtime.Add(add).Subtract(DateTime.Now).TotalSeconds;
+        time = (float)oldtime.Add(givingSpan).Subtract(DateTime.Now).TotalSeconds;
     }
     void OnApplicationFocus(bool hasFocus)
     {

@@ -29,8 +29,7 @@ public class Settings : MonoBehaviour {
 	void Start () {
 
 		if (PlayerPrefs.HasKey ("Music")) {
-			int music1 = PlayerPrefs.GetInt ("Music");
-			if (music1 > 0) {
+			if (PlayerPrefs.GetInt ("Music") > 0) {
 				_music.volume = 1;
 				music = true;
 				Music.GetComponent<Image> ().sprite = on;
@@ -51,9 +50,7 @@ public class Settings : MonoBehaviour {
 		_sfx = FindObjectsOfType<AudioSource> ();
 
 		if (PlayerPrefs.HasKey ("sfx")) {
-			int sound = PlayerPrefs.GetInt ("sfx");
-
-			if (sound > 0) {
+			if (PlayerPrefs.GetInt ("sfx") > 0) {
 				sfx = true;
 				SoundEffects.GetComponent<Image> ().sprite = on;
 				SoundEffects.GetComponent<Image> ().SetNativeSize ();
